@@ -1,0 +1,68 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class AsyncLoad : MonoBehaviour {
+    public Image sl;
+    public GameObject dark3;
+    public Scrollbar scbar;
+    private static string nextSence = "MainScene";
+    public static bool istrue;
+    static AsyncLoad Instances;
+    public static AsyncLoad instances {
+        get {
+            return Instances;
+        }
+    }
+    void Awake() {
+        Instances = this;
+    }
+    void Start() {
+        StartCoroutine(Load());
+    }
+    /// <summary>
+    /// The name is stored in a static field so it survives loading the Loading scene, whose Start
+    /// reads it.
+    /// </summary>
+    public static void AsyncLoading(string sceneName) {
+        nextSence = sceneName;
+        SceneManager.LoadScene("Loading");
+    }
+    IEnumerator Load() {
+        float progaressValue = 0;
+        AsyncOperation ao = SceneManager.LoadSceneAsync(nextSence);
+        // While activation is held, the reported progress stops at 0.9, which is why the loop
+        // exits there.
+        ao.allowSceneActivation = false;
+        while (ao.isDone == false) {
+            if (ao.progress >= 0.9f) {
+                break;
+            }
+            // The bar advances 0.02 per frame up to 0.9, regardless of the real loading progress.
+            if (progaressValue < 0.9f) {              
+                progaressValue += 0.02f;
+                yield return new WaitForEndOfFrame();
+                sl.fillAmount = progaressValue;
+                scbar.value = progaressValue;
+            } else {
+                yield return null;
+            }
+        }
+        // This fills the remaining bar in steps of 0.02, about five frames from 0.9, and shows
+        // dark3 near the end.
+        while (progaressValue < 0.998) {
+            progaressValue += 0.02f;
+            if (progaressValue > 0.97) {
+                dark3.SetActive(true);
+            }
+            yield return new WaitForEndOfFrame();
+            sl.fillAmount = progaressValue;
+            scbar.value = progaressValue;
+        }
+        ao.allowSceneActivation = true;
+    }
+    void Update() {
+    }
+}

@@ -1,0 +1,85 @@
+using DG.Tweening;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class BubbleMove : MonoBehaviour {
+
+    // Use this for initialization
+    void Start()
+    {
+        // Waits one second before placing the item and starting its fall.
+        StartCoroutine(ReSetPosition(1f));
+
+    }
+    System.Collections.IEnumerator ReSetPosition(float time)
+    {
+        yield return new WaitForSeconds(time);
+        // x is a float in [-3, 2.5]. The tilt uses the int overload, so it is a whole number of
+        // degrees from -60 to 59.
+        transform.localPosition = new Vector3(Random.Range(-3, 2.5f), 0, 0);
+        transform.localEulerAngles = new Vector3(0, 0, Random.Range(-60, 60));
+        // Falls at constant speed to a local y between -4.8 and -5.8 over 3 to 4 s, then destroys
+        // itself if it was not eaten first.
+        transform.GetComponent<Transform>().DOLocalMoveY(Random.Range(-4.8f, -5.8f), Random.Range(3f, 4f)).SetEase(Ease.Linear).OnComplete(() =>
+         {
+             Destroy(gameObject);
+         });
+    }
+    // Update is called once per frame
+    void Update()
+    {
+        float t_distemce = Vector2.Distance(transform.position, LionGamManager.Instacne.lion_Mouth.position);
+        // Only items between 0.8 and 1.5 units from lion_Mouth are eaten. An item closer than 0.8
+        // is ignored.
+        if (t_distemce > 0.8f && t_distemce < 1.5)
+        {
+
+            LionGamManager.Instacne.m_Lion.GetChild(0).GetComponent<Animator>().Play("eat");
+
+            // The kind is decided by exact GameObject name. Only food_03 and food_04 raise the
+            // score. food_01 and food_02 only play an effect and disappear.
+            if (this.gameObject.name == "bomb")
+            {
+                LionGamManager.Instacne.EffectBomb.Play();
+                LionGamManager.Instacne._StopMove(2);
+                transform.DOMove(LionGamManager.Instacne.lion_Mouth.position, 0.1f).OnComplete(() =>
+                {
+                    LionGamManager.Instacne.Bomb_Lion();
+                    DestroyImmediate(this.gameObject);
+                });
+
+            }
+            else if (this.gameObject.name == "food_03" || this.gameObject.name == "food_04")
+            {
+                LionGamManager.Instacne.effectMeat.Play();
+                transform.DOMove(LionGamManager.Instacne.lion_Mouth.position, 0.15f).OnComplete(() =>
+                {
+                    LionGamManager.Instacne.score += 1;
+                    LionGamManager.Instacne.m_Score.text = LionGamManager.Instacne.score + "";
+                    DestroyImmediate(this.gameObject);
+                });
+
+
+            }
+            else if (this.gameObject.name == "food_01" || this.gameObject.name == "food_02")
+            {
+                LionGamManager.Instacne.effectVegetables.Play();
+                transform.DOMove(LionGamManager.Instacne.lion_Mouth.position, 0.15f).OnComplete(() =>
+                {
+                    DestroyImmediate(this.gameObject);
+
+                });
+
+            }
+
+        }
+        // Every item removes itself once the countdown equals 0.
+        if (LionGamManager.Instacne.downTime == 0)
+        {
+            DestroyImmediate(this.gameObject);
+        }
+
+    }
+}

@@ -1,0 +1,9 @@
+namespace Vuforia
+{
+    /// <summary>
+    /// A concrete subclass, so the abstract Vuforia behaviour can be attached as a component.
+    /// </summary>
+    public class BackgroundPlaneBehaviour : BackgroundPlaneAbstractBehaviour
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Vuforia
+{
+    // This class has no functionality in addition to its abstract base class.
+
+    public class CylinderTargetBehaviour : CylinderTargetAbstractBehaviour
+    {
+    }
+}

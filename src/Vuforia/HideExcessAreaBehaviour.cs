@@ -1,0 +1,6 @@
+namespace Vuforia
+{
+    public class HideExcessAreaBehaviour : HideExcessAreaAbstractBehaviour
+    {
+    }
+}
