@@ -147,9 +147,9 @@ public class ElephantGame : MonoBehaviour
                                         // Play and timing start only after the last sprite shrinks
                                         // away; until then FixedUpdate does nothing.
                                         isStop = false;
-                                        // Each retry starts another DownTime loop, and the earlier
-                                        // loops keep running, so after a retry the counter rises
-                                        // by more than one per second.
+                                        // A retry stops the earlier DownTime loop first, so one
+                                        // loop counts one per second.
+                                        StopAllCoroutines();
                                         StartCoroutine(DownTime());
                                     });
                                 });

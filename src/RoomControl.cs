@@ -53,9 +53,8 @@ public class RoomControl : MonoBehaviour
                        GiraffeGameManager.Instacne.rightRg.Peek().GetComponent<Transform>().localPosition.x;
         }
 
-        // The block fails if it is more than 0.012 off the top block or off centre. Only a
-        // positive offset to the top block is compared here.
-        if (reduce_X > 0.012f)
+        // The block fails if it is more than 0.012 off the top block, on either side, or off centre.
+        if (Mathf.Abs(reduce_X) > 0.012f)
         {
             foreach (Rigidbody rg in GiraffeGameManager.Instacne.rightRg)
             {
