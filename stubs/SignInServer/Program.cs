@@ -69,7 +69,8 @@ namespace SignInServer
                 var m = f("mobile");
                 if (m == "")
                     return Fail("nullValue");
-                return Ok(phoneCodes[m] = NewCode());
+                Console.WriteLine("[sms] " + (phoneCodes[m] = NewCode()) + " -> " + m);
+                return Ok(phoneCodes[m]);
             }, "/SK101R/card/getphonecode");
             On(f =>
             {
@@ -94,7 +95,8 @@ namespace SignInServer
                     return Fail("nullValue");
                 if (!accounts.ContainsKey(n))
                     return Fail("notexists");
-                return Ok(codes[n] = NewCode());
+                Console.WriteLine((n.Contains('@') ? "[mail] " : "[sms] ") + (codes[n] = NewCode()) + " -> " + n);
+                return Ok(codes[n]);
             }, "/AR/SK101R/sendmail", "/AR/SK101R/sendmobile");
             On(f =>
             {
