@@ -3,19 +3,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static Harness;
 
 public class GiraffeLionCrocodileTests
 {
-    static string Scene(string name, bool gyro = false, int seed = 7)
-    {
-        Harness.Start(gyro, false);
-        UnityEngine.Random.InitState(seed);
-        SceneManager.LoadScene(name);
-        return Harness.Do("wait 0.1");
-    }
-
     static GiraffeGameManager G => GiraffeGameManager.Instacne;
     static LionGamManager L => LionGamManager.Instacne;
     static QuizzesPanel Q => QuizzesPanel._INSTANCE;

@@ -42,6 +42,15 @@ static class Harness
         return Capture(() => Host.Start(dir, gyro));
     }
 
+    // Starts Player without the server, seeds Random and loads a game scene straight away.
+    public static string Scene(string name, bool gyro = false, int seed = 7)
+    {
+        Start(gyro, false);
+        UnityEngine.Random.InitState(seed);
+        UnityEngine.SceneManagement.SceneManager.LoadScene(name);
+        return Do("wait 0.1");
+    }
+
     public static string Do(params string[] commandLines)
     {
         return Capture(() =>
