@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Text.Json;
 using UnityEngine;
@@ -30,8 +29,7 @@ namespace Player
             SystemInfo.supportsGyroscope = gyro;
             foreach (var t in typeof(Host).Assembly.GetTypes().Where(t => t.Namespace == "Player.Scenes" && t.Name.EndsWith("Builder")))
             {
-                var build = t.GetMethod("Build", BindingFlags.Public | BindingFlags.Static);
-                SceneManager.AddBuilder(t.Name.Substring(0, t.Name.Length - 7), (Action)Delegate.CreateDelegate(typeof(Action), build));
+                SceneManager.AddBuilder(t.Name.Substring(0, t.Name.Length - 7), t.GetMethod("Build").CreateDelegate<Action>());
             }
             SceneManager.LoadScene("MainScene");
             Frame();
@@ -103,10 +101,6 @@ namespace Player
                     var field = Get<InputField>(sp < 0 ? rest : rest.Substring(0, sp));
                     return field != null && Safe(() => field.text = sp < 0 ? "" : rest.Substring(sp + 1));
                 case "toggle":
-                    if (last != "on" && last != "off")
-                    {
-                        throw new FormatException("on or off");
-                    }
                     var t = Get<Toggle>(head);
                     return t != null && Safe(() => t.isOn = last == "on");
                 case "choose":
@@ -138,11 +132,6 @@ namespace Player
                     Moves(N(a, 2), f => dv);
                     return false;
                 case "pinch":
-                    if (fingers.Count < 2)
-                    {
-                        Say("pinch needs two fingers down (touch2)");
-                        return false;
-                    }
                     var u = (fingers[1].position - fingers[0].position).normalized * (F(a[0]) / 2 / N(a, 1));
                     Moves(N(a, 1), f => f == 0 ? -u : f == 1 ? u : Vector2.zero);
                     return false;
@@ -166,17 +155,13 @@ namespace Player
                     Input.SetKey(key, false);
                     return true;
                 case "track":
-                    if (last != "found" && last != "lost")
+                    var tb = Object.FindObjectsOfType<TrackableBehaviour>().FirstOrDefault(b => b.TrackableName == head);
+                    if (tb == null)
                     {
-                        throw new FormatException("found or lost");
-                    }
-                    var tbs = Object.FindObjectsOfType<TrackableBehaviour>().Where(b => b.TrackableName == head || Engine.PathOf(b.gameObject).EndsWith("/" + head)).ToList();
-                    if (tbs.Count != 1)
-                    {
-                        Say((tbs.Count == 0 ? "no image target " : "several image targets ") + head);
+                        Say("no image target " + head);
                         return false;
                     }
-                    return Safe(() => tbs[0].SetStatus(last == "found" ? TrackableBehaviour.Status.TRACKED : TrackableBehaviour.Status.NOT_FOUND));
+                    return Safe(() => tb.SetStatus(last == "found" ? TrackableBehaviour.Status.TRACKED : TrackableBehaviour.Status.NOT_FOUND));
                 case "show":
                     if ((go = Find(rest, true)) != null)
                     {
@@ -285,19 +270,13 @@ namespace Player
             return new Vector3(s.x, s.y, 0);
         }
 
-        // As Unity's ExecuteEvents: the first object from go up its parents with a handler of T gets it, on all its enabled components of T.
+        // The object's enabled components with a handler of T get the event.
         static void Send<T>(GameObject go, Vector2 p, Action<T, PointerEventData> call) where T : class
         {
-            var e = new PointerEventData(EventSystem.current) { position = p, pressPosition = p };
-            for (var t = go.transform; t != null; t = t.parent)
+            var e = new PointerEventData(EventSystem.current) { position = p };
+            foreach (var h in go.GetComponents<Component>().Where(c => c is T && (!(c is Behaviour b) || b.enabled)).ToList())
             {
-                var hs = t.gameObject.GetComponents<Component>().Where(c => c is T && (!(c is Behaviour b) || b.enabled)).ToList();
-                if (hs.Count > 0)
-                {
-                    e.pointerPress = t.gameObject;
-                    hs.ForEach(h => Safe(() => call(h as T, e)));
-                    return;
-                }
+                Safe(() => call(h as T, e));
             }
         }
 
@@ -310,7 +289,7 @@ namespace Player
             }
             catch (Exception e)
             {
-                Debug.LogException(e is TargetInvocationException ti && ti.InnerException != null ? ti.InnerException : e);
+                Debug.LogException(e);
             }
             return true;
         }
@@ -332,15 +311,11 @@ namespace Player
 
         static IEnumerable<GameObject> Tree(Transform t) => Enumerable.Range(0, t.childCount).SelectMany(i => Tree(t.GetChild(i))).Prepend(t.gameObject);
 
-        // PATH = the object's name or the last names of its path; active objects only, unless inactive (show: the one active match wins).
+        // PATH = the object's name or the last names of its path; active objects only, unless inactive (show).
         static GameObject Find(string path, bool inactive = false)
         {
             path = path.Trim().Trim('/');
             var found = All().Where(g => inactive || g.activeInHierarchy).Where(g => { var p = Engine.PathOf(g); return p == path || p.EndsWith("/" + path); }).ToList();
-            if (found.Count > 1 && inactive && found.Count(g => g.activeInHierarchy) == 1)
-            {
-                return found.First(g => g.activeInHierarchy);
-            }
             if (found.Count == 1)
             {
                 return found[0];
@@ -358,10 +333,6 @@ namespace Player
                 {
                     s.Append(' ').Append(key).Append('=').Append(v is float f ? F(f) : v);
                 }
-            }
-            if (go.activeSelf != go.activeInHierarchy)
-            {
-                s.Append(" activeSelf=").Append(go.activeSelf);
             }
             Add<InputField>("text", f => "\"" + f.text + "\"");
             if (go.GetComponent<InputField>() == null)

@@ -1,6 +1,7 @@
 // Console host standing in for the Unity player: loads MainScene, then runs typed commands (DESIGN.md §Player) from stdin.
 using System;
 using System.IO;
+using System.Linq;
 
 namespace Player
 {
@@ -8,20 +9,8 @@ namespace Player
     {
         static void Main(string[] args)
         {
-            string data = "PersistentData";
-            bool gyro = false;
-            for (int i = 0; i < args.Length; i++)
-            {
-                if (args[i] == "--gyro")
-                {
-                    gyro = true;
-                }
-                else if (args[i] == "--data" && i + 1 < args.Length)
-                {
-                    data = args[++i];
-                }
-            }
-            Host.Start(Path.GetFullPath(data), gyro);
+            int d = Array.IndexOf(args, "--data");
+            Host.Start(Path.GetFullPath(d >= 0 ? args[d + 1] : "PersistentData"), args.Contains("--gyro"));
             string line;
             while ((line = Console.ReadLine()) != null)
             {

@@ -46,7 +46,6 @@ namespace Player.Scenes
             q.twoElement = Card("two", "twoElement", -140);
             q.m_Answer = Card("answer", "m_Answer", 140);
             q.m_Answer.text = "?";
-            B.Text("equals", q.bottomUI, "=", 0, 70, 100, 100);
             string[] ops = { "add", "+", "subtract", "-", "multiply", "×" };
             q.suanFa = new GameObject[3];
             for (int i = 0; i < 3; i++)

@@ -82,9 +82,9 @@ namespace Player.Scenes
             // its backdrop keeps taps off the game while either shows.
             Transform ui = B.Image("UIPanel", canvas, 0, 0, 0, 0).transform;
             Transform choice = B.Image("ChoiceLevel", ui, 0, 0, 600, 520).transform;
-            m.Btn_50 = Label(B.Button("50Btn", choice, 0, 120, 300, 90), "50m");
-            m.Btn_100 = Label(B.Button("100Btn", choice, 0, 0, 300, 90), "100m");
-            m.Btn_Other = Label(B.Button("OtherBtn", choice, 0, -120, 300, 90), "∞");
+            m.Btn_50 = B.Button("50Btn", choice, 0, 120, 300, 90).gameObject;
+            m.Btn_100 = B.Button("100Btn", choice, 0, 0, 300, 90).gameObject;
+            m.Btn_Other = B.Button("OtherBtn", choice, 0, -120, 300, 90).gameObject;
             m.BtnCloseChoiceLevel = B.Button("BtnCloseChoiceLevel", choice, 260, 220, 60, 60).gameObject;
             Transform end = B.Image("EndPanel", ui, 0, 0, 700, 560).transform;
             m.gameOver = B.Image("gameOver", end, 0, 100, 600, 200).gameObject;
@@ -99,12 +99,6 @@ namespace Player.Scenes
             {
                 g.SetActive(false);
             }
-        }
-
-        static GameObject Label(Button b, string text)
-        {
-            B.Text("Text", b.transform, text).raycastTarget = false;
-            return b.gameObject;
         }
     }
 }

@@ -18,10 +18,10 @@ namespace Player.Scenes
             judgment.Toggle_on = Toggle("Toggle_on", judgment.transform, -880, -490);
             judgment.Toggle_Off = Toggle("Toggle_Off", judgment.transform, -800, -490);
             judgment.Toggle_on.group = judgment.Toggle_Off.group = judgment.gameObject.AddComponent<ToggleGroup>();
-            judgment.SureBtn = Labelled("SureBtn", judgment.transform, -680, -490, "Sure");
+            judgment.SureBtn = Btn("SureBtn", judgment.transform, -680, -490);
 
             var test = UI("Test", canvas).gameObject.AddComponent<Test>();
-            Labelled("GotoARScene", test.transform, 860, -490, "AR").GetComponent<Button>().onClick.AddListener(() => test.GotoScene("ARScene"));
+            Button("GotoARScene", test.transform, 860, -490).onClick.AddListener(() => test.GotoScene("ARScene"));
 
             var manager = UI("Manager", canvas).gameObject;
             manager.SetActive(false);
@@ -45,13 +45,13 @@ namespace Player.Scenes
             title.gameObject.AddComponent<Gradient>();
 
             var lar = UI("LoginAndRegisterPanel", manager.transform).gameObject;
-            msm.Btn_Register = Labelled("Btn_Register", lar.transform, -300, -300, "Register");
-            msm.BtnSignIn = Labelled("BtnSignIn", lar.transform, -100, -300, "Sign in");
-            msm.mBtnSetting = Labelled("mBtnSetting", lar.transform, 100, -300, "Settings");
-            msm.BtnSignIn_AR = Labelled("BtnSignIn_AR", lar.transform, 300, -300, "AR").GetComponent<Button>();
+            msm.Btn_Register = Btn("Btn_Register", lar.transform, -300, -300);
+            msm.BtnSignIn = Btn("BtnSignIn", lar.transform, -100, -300);
+            msm.mBtnSetting = Btn("mBtnSetting", lar.transform, 100, -300);
+            msm.BtnSignIn_AR = Button("BtnSignIn_AR", lar.transform, 300, -300);
             var mainBtns = UI("MainBtnPanel", manager.transform).gameObject;
-            msm.btn_AR = Labelled("btn_AR", mainBtns.transform, 0, -120, "AR", 240, 100);
-            msm.BtnSetting = Labelled("BtnSetting", mainBtns.transform, 300, -120, "Settings");
+            msm.btn_AR = Btn("btn_AR", mainBtns.transform, 0, -120, 240, 100);
+            msm.BtnSetting = Btn("BtnSetting", mainBtns.transform, 300, -120);
             mainBtns.SetActive(false);
             var tipPanel = UI("Tip", manager.transform);
             msm.tip = Text("tip", tipPanel, "Sign in first", 0, 200, 400, 80).rectTransform;
@@ -61,9 +61,8 @@ namespace Player.Scenes
             var legal = UI("LegalInformationPanel", manager.transform).gameObject;
             var svc = legal.AddComponent<ScrollViewControl>();
             svc.s1 = Image("Scroll", legal.transform, 0, 60, 1000, 600).gameObject.AddComponent<ScrollRect>();
-            svc.s1.content = Text("Content", svc.s1.transform, "Legal notice ...", 0, 0, 1000, 1800).rectTransform;
             svc.r1 = Image("Scrollbar", legal.transform, 540, 60, 40, 600).gameObject.AddComponent<Scrollbar>();
-            Labelled("Btn_Agree", legal.transform, 0, -330, "Agree").GetComponent<Button>().onClick.AddListener(() => login.CloseLegalInformationPanel(legal));
+            Button("Btn_Agree", legal.transform, 0, -330).onClick.AddListener(() => login.CloseLegalInformationPanel(legal));
             legal.SetActive(false);
 
             var lang = UI("SelectLanguagePanel", manager.transform).gameObject;
@@ -79,7 +78,7 @@ namespace Player.Scenes
             {
                 t.group = group;
             }
-            slp.m_CloseBtn = Labelled("m_CloseBtn", lang.transform, 0, -250, "OK");
+            slp.m_CloseBtn = Btn("m_CloseBtn", lang.transform, 0, -250);
             lang.SetActive(false);
 
             var loginPanel = UI("LoginPanel", manager.transform).gameObject;
@@ -91,9 +90,9 @@ namespace Player.Scenes
             login.mLoginPanel = msm.LoginPanel = forgot.LoginPanel = loginPanel;
             login._email = Input("_email", loginPanel.transform, 0, 150);
             login._pwd = Input("_pwd", loginPanel.transform, 0, 50);
-            login.mBtn_Login = Labelled("mBtn_Login", loginPanel.transform, -100, -100, "Sign in");
-            login.mBtn_Back = Labelled("mBtn_Back", loginPanel.transform, 100, -100, "Back");
-            login.Btn_GorgotPassword = Labelled("Btn_GorgotPassword", loginPanel.transform, 0, -200, "Forgot password").GetComponent<Button>();
+            login.mBtn_Login = Btn("mBtn_Login", loginPanel.transform, -100, -100);
+            login.mBtn_Back = Btn("mBtn_Back", loginPanel.transform, 100, -100);
+            login.Btn_GorgotPassword = Button("Btn_GorgotPassword", loginPanel.transform, 0, -200);
             loginPanel.SetActive(false);
 
             var reg = UI("RegisterPanel", manager.transform).gameObject;
@@ -102,15 +101,15 @@ namespace Player.Scenes
             rp.RegisterPanel = msm.RegisterPanel = forgot.RegisterPanel = reg;
             rp._controy = Image("_controy", reg.transform, 0, 330, 300, 60).gameObject.AddComponent<Dropdown>();
             rp._controy.captionText = Text("Label", rp._controy.transform, "", 0, 0, 300, 60);
-            rp.btn_Select_Email = Labelled("btn_Select_Email", reg.transform, -200, 250, "Email");
-            rp.btn_Select_Phone = Labelled("btn_Select_Phone", reg.transform, 200, 250, "Phone");
+            rp.btn_Select_Email = Btn("btn_Select_Email", reg.transform, -200, 250);
+            rp.btn_Select_Phone = Btn("btn_Select_Phone", reg.transform, 200, 250);
             Image("Checkmark", rp.btn_Select_Email.transform, -100, 0, 40, 40);
             Image("Checkmark", rp.btn_Select_Phone.transform, -100, 0, 40, 40).gameObject.SetActive(false);
-            rp.Btn_Back = Labelled("Btn_Back", reg.transform, 480, 380, "Back");
+            rp.Btn_Back = Btn("Btn_Back", reg.transform, 480, 380);
             var byEmail = rp.regist_ByEmail = UI("regist_ByEmail", reg.transform).gameObject;
             rp._email = Input("_email", byEmail.transform, 0, 150);
             rp._pwd = Input("_pwd", byEmail.transform, 0, 50);
-            rp.mBtn_Register = Labelled("mBtn_Register", byEmail.transform, 0, -150, "Register");
+            rp.mBtn_Register = Btn("mBtn_Register", byEmail.transform, 0, -150);
             var byPhone = rp.regist_ByPhone = UI("regist_ByPhone", reg.transform).gameObject;
             var bp = byPhone.AddComponent<regist_ByPhonePanel>();
             bp.RegisterPanel = reg;
@@ -121,7 +120,7 @@ namespace Player.Scenes
             bp.Image_Gray = Image("Image_Gray", byPhone.transform, 200, -50, 160, 60).gameObject;
             bp.Image_Gray.SetActive(false);
             bp.timeleft = Label("timeleft", byPhone.transform, 200, -50, "36");
-            bp.mBtn_Register = Labelled("mBtn_Register", byPhone.transform, 0, -200, "Register");
+            bp.mBtn_Register = Btn("mBtn_Register", byPhone.transform, 0, -200);
             byPhone.SetActive(false);
             reg.SetActive(false);
 
@@ -136,8 +135,8 @@ namespace Player.Scenes
             forgot.scode = Input("scode", forgot.SetNewPWD.transform, 0, 150);
             forgot.newMail = Input("newMail", forgot.SetNewPWD.transform, 0, 50);
             forgot.newPwd = Input("newPwd", forgot.SetNewPWD.transform, 0, -50);
-            forgot.BtnSubmit_ToSetNewPWD = Labelled("BtnSubmit_ToSetNewPWD", forgot.SetNewPWD.transform, 0, -200, "Set password");
-            forgot.Btn_Back = Labelled("Btn_Back", fp.transform, 0, -350, "Back");
+            forgot.BtnSubmit_ToSetNewPWD = Btn("BtnSubmit_ToSetNewPWD", forgot.SetNewPWD.transform, 0, -200);
+            forgot.Btn_Back = Btn("Btn_Back", fp.transform, 0, -350);
             fp.SetActive(false);
 
             // Active at scale 0 (shown by its buttons): its Start applies the saved music switch as the scene opens.
@@ -145,9 +144,9 @@ namespace Player.Scenes
             var sp = set.AddComponent<SettingPanel>();
             set.transform.localScale = Vector3.zero;
             sp.mSettingPanel = msm.SettingPanel = set;
-            sp.btn_Close = Labelled("btn_Close", set.transform, 300, 250, "Close");
-            sp.Btn_On_Off_music = Labelled("Btn_On_Off_music", set.transform, -150, 0, "Music");
-            sp.Btn_On_Off_Voice = Labelled("Btn_On_Off_Voice", set.transform, 150, 0, "Voice");
+            sp.btn_Close = Btn("btn_Close", set.transform, 300, 250);
+            sp.Btn_On_Off_music = Btn("Btn_On_Off_music", set.transform, -150, 0);
+            sp.Btn_On_Off_Voice = Btn("Btn_On_Off_Voice", set.transform, 150, 0);
             sp.music_Open = Image("music_Open", sp.Btn_On_Off_music.transform, 0, 60, 40, 40).gameObject;
             sp.voice_Open = Image("voice_Open", sp.Btn_On_Off_Voice.transform, 0, 60, 40, 40).gameObject;
 
@@ -155,7 +154,7 @@ namespace Player.Scenes
             login.TipPanel = forgot.Tips = rp.RegisterSuccess = bp.TipPanel = tips;
             login.Success = Tip("Success", tips.transform, 300);
             var sl = Tip("Success_Login", tips.transform, 0);
-            forgot.Btn_Login = Labelled("Btn_Login", sl.transform, 0, -60, "Sign in");
+            forgot.Btn_Login = Btn("Btn_Login", sl.transform, 0, -60);
             login.Fail = Tip("Fail", tips.transform, -300);
             tips.SetActive(false);
 
@@ -163,11 +162,9 @@ namespace Player.Scenes
             sp.BGMusicAudioSource.loop = true;
         }
 
-        static GameObject Labelled(string name, Transform parent, float x, float y, string label, float w = 160, float h = 60)
+        static GameObject Btn(string name, Transform parent, float x, float y, float w = 160, float h = 60)
         {
-            var b = Button(name, parent, x, y, w, h);
-            Text("Text", b.transform, label, 0, 0, w, h).raycastTarget = false;
-            return b.gameObject;
+            return Button(name, parent, x, y, w, h).gameObject;
         }
 
         static Text Label(string name, Transform parent, float x, float y, string id)

@@ -26,9 +26,6 @@ namespace Player.Scenes
             for (int k = 0; k < 2; k++)
             {
                 Transform floor = B.Go("BackgroundPrefab" + k, m.langParent).transform;
-                Transform ground = B.Go("ground", floor).transform;
-                ground.localPosition = new Vector3(0, -0.01f, -1.45f);
-                ground.localScale = new Vector3(0.6f, 0.02f, 4);
                 // Wide enough (x -2..2) that a runner moved off the lanes by A/D still brings floors round.
                 B.Box("wall", floor, new Vector3(0, 0.2f, 1.15f), new Vector3(4, 1, 0.05f), true, "wall");
                 floor.localPosition = new Vector3(0, 0, 4 * k);

@@ -8,9 +8,9 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InOutSine, OutQuad, OutExpo, OutBounce, OutElastic, InOutElastic }
+    public enum Ease { Linear, OutQuad, OutExpo, OutBounce, OutElastic, InOutElastic }
 
-    public abstract class Tween
+    public class Tweener
     {
         internal object target;
         internal float duration, delay, elapsed, vibes;
@@ -56,13 +56,9 @@ namespace DG.Tweening
         }
     }
 
-    public class Tweener : Tween
-    {
-    }
-
     public class DOTween
     {
-        static readonly List<Tween> tweens = new List<Tween>();
+        static readonly List<Tweener> tweens = new List<Tweener>();
         static DOTweenComponent updater;
 
         internal static Tweener To(object target, Func<Vector3> get, Action<Vector3> set, Vector3 end, float duration)
@@ -113,69 +109,52 @@ namespace DG.Tweening
                     {
                         t.Begin();
                     }
-                    t.Apply(t.duration <= 0f ? 1f : (t.elapsed - t.delay) / t.duration);
+                    t.Apply((t.elapsed - t.delay) / t.duration);
                     if (!t.done)
                     {
                         continue;
                     }
                 }
                 tweens.Remove(t);
-                Complete(t);
+                try
+                {
+                    t.onComplete?.Invoke();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError(e.Message + " (" + e.GetType().Name + ")");
+                }
             }
         }
 
-        static void Complete(Tween t)
+        static void ForTarget(object target, Action<Tweener> action)
         {
-            try
-            {
-                t.onComplete?.Invoke();
-            }
-            catch (Exception e)
-            {
-                Debug.LogError(e.Message + " (" + e.GetType().Name + ")");
-            }
-        }
-
-        static int ForTarget(object target, Action<Tween> action)
-        {
-            int n = 0;
             foreach (var t in tweens.ToArray())
             {
-                if (ReferenceEquals(t.target, target) && !t.killed)
+                if (ReferenceEquals(t.target, target))
                 {
-                    n++;
                     action(t);
                 }
             }
-            return n;
         }
 
-        public static int Kill(object targetOrId, bool complete = false)
+        public static void Kill(object targetOrId, bool complete)
         {
-            return ForTarget(targetOrId, t =>
+            ForTarget(targetOrId, t =>
             {
                 t.killed = true;
                 tweens.Remove(t);
-                if (complete)
-                {
-                    if (!t.started)
-                    {
-                        t.Begin();
-                    }
-                    t.Apply(1f);
-                    Complete(t);
-                }
             });
         }
 
-        public static int Pause(object targetOrId)
+        public static void Pause(object targetOrId)
         {
-            return ForTarget(targetOrId, t => t.paused = true);
+            ForTarget(targetOrId, t => t.paused = true);
         }
 
-        public static int Play(object targetOrId)
+        public static void Play(object targetOrId)
         {
-            return ForTarget(targetOrId, t => t.paused = false);
+            ForTarget(targetOrId, t => t.paused = false);
         }
 
         internal static float Evaluate(Ease ease, float p)
@@ -185,8 +164,6 @@ namespace DG.Tweening
             {
                 case Ease.Linear:
                     return p;
-                case Ease.InOutSine:
-                    return -(MathF.Cos(MathF.PI * p) - 1f) / 2f;
                 case Ease.OutExpo:
                     return 1f - MathF.Pow(2f, -10f * p);
                 case Ease.OutBounce:
@@ -239,19 +216,19 @@ namespace DG.Tweening
 
     public static class TweenSettingsExtensions
     {
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween
+        public static Tweener SetEase(this Tweener t, Ease ease)
         {
             t.ease = ease;
             return t;
         }
 
-        public static T SetDelay<T>(this T t, float delay) where T : Tween
+        public static Tweener SetDelay(this Tweener t, float delay)
         {
             t.delay = delay;
             return t;
         }
 
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
+        public static Tweener OnComplete(this Tweener t, TweenCallback action)
         {
             t.onComplete = action;
             return t;
@@ -260,11 +237,6 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        static float S(float v, bool snapping)
-        {
-            return snapping ? MathF.Round(v) : v;
-        }
-
         public static Tweener DOScale(this Transform t, Vector3 endValue, float duration)
         {
             return DOTween.To(t, () => t.localScale, v => t.localScale = v, endValue, duration);
@@ -275,7 +247,7 @@ namespace DG.Tweening
             return t.DOScale(new Vector3(endValue, endValue, endValue), duration);
         }
 
-        public static Tweener DOPunchScale(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
+        public static Tweener DOPunchScale(this Transform t, Vector3 punch, float duration, int vibrato, float elasticity)
         {
             var tw = DOTween.To(t, () => t.localScale, v => t.localScale = v, punch, duration);
             tw.punch = true;
@@ -283,26 +255,26 @@ namespace DG.Tweening
             return tw;
         }
 
-        public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform t, Vector3 endValue, float duration)
         {
-            return DOTween.To(t, () => t.position, v => t.position = new Vector3(S(v.x, snapping), S(v.y, snapping), S(v.z, snapping)), endValue, duration);
+            return DOTween.To(t, () => t.position, v => t.position = v, endValue, duration);
         }
 
-        public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration)
         {
-            return DOTween.To(t, () => t.localPosition, v => { var p = t.localPosition; p.x = S(v.x, snapping); t.localPosition = p; },
+            return DOTween.To(t, () => t.localPosition, v => { var p = t.localPosition; p.x = v.x; t.localPosition = p; },
                 new Vector3(endValue, 0f, 0f), duration);
         }
 
-        public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration)
         {
-            return DOTween.To(t, () => t.localPosition, v => { var p = t.localPosition; p.y = S(v.y, snapping); t.localPosition = p; },
+            return DOTween.To(t, () => t.localPosition, v => { var p = t.localPosition; p.y = v.y; t.localPosition = p; },
                 new Vector3(0f, endValue, 0f), duration);
         }
 
-        public static Tweener DOLocalMoveZ(this Transform t, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveZ(this Transform t, float endValue, float duration)
         {
-            return DOTween.To(t, () => t.localPosition, v => { var p = t.localPosition; p.z = S(v.z, snapping); t.localPosition = p; },
+            return DOTween.To(t, () => t.localPosition, v => { var p = t.localPosition; p.z = v.z; t.localPosition = p; },
                 new Vector3(0f, 0f, endValue), duration);
         }
 
@@ -313,15 +285,15 @@ namespace DG.Tweening
             return tw;
         }
 
-        public static Tweener DOAnchorPosX(this RectTransform t, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosX(this RectTransform t, float endValue, float duration)
         {
-            return DOTween.To(t, () => t.anchoredPosition, v => t.anchoredPosition = new Vector2(S(v.x, snapping), t.anchoredPosition.y),
+            return DOTween.To(t, () => t.anchoredPosition, v => t.anchoredPosition = new Vector2(v.x, t.anchoredPosition.y),
                 new Vector3(endValue, 0f, 0f), duration);
         }
 
         public static Tweener DOAnchorPosY(this RectTransform t, float endValue, float duration, bool snapping = false)
         {
-            return DOTween.To(t, () => t.anchoredPosition, v => t.anchoredPosition = new Vector2(t.anchoredPosition.x, S(v.y, snapping)),
+            return DOTween.To(t, () => t.anchoredPosition, v => t.anchoredPosition = new Vector2(t.anchoredPosition.x, v.y),
                 new Vector3(0f, endValue, 0f), duration);
         }
 

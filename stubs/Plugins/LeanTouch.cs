@@ -7,22 +7,16 @@ namespace Lean
 {
     public class LeanFinger
     {
-        public int Index;
-        public Vector2 StartScreenPosition;
-        public Vector2 LastScreenPosition;
-        public Vector2 ScreenPosition;
+        internal int Index;
+        internal Vector2 StartScreenPosition, LastScreenPosition, ScreenPosition;
         internal bool seen;
-
-        public Vector2 ScreenDelta => ScreenPosition - LastScreenPosition;
 
         public Vector2 SwipeDelta => ScreenPosition - StartScreenPosition;
     }
 
     public class LeanTouch : MonoBehaviour
     {
-        public static float SwipeThreshold = 50f;
-
-        public static List<LeanFinger> Fingers = new List<LeanFinger>();
+        static readonly List<LeanFinger> Fingers = new List<LeanFinger>();
 
         public static event Action<LeanFinger> OnFingerSwipe;
 
@@ -56,13 +50,13 @@ namespace Lean
             var sum = Vector2.zero;
             foreach (var f in Fingers)
             {
-                sum += f.ScreenDelta;
+                sum += f.ScreenPosition - f.LastScreenPosition;
             }
             DragDelta = Fingers.Count > 0 ? sum / Fingers.Count : Vector2.zero;
             foreach (var f in lifted)
             {
                 Fingers.Remove(f);
-                if (f.SwipeDelta.magnitude >= SwipeThreshold && OnFingerSwipe != null)
+                if (f.SwipeDelta.magnitude >= 50f && OnFingerSwipe != null)
                 {
                     foreach (Action<LeanFinger> d in OnFingerSwipe.GetInvocationList())
                     {
@@ -92,10 +86,6 @@ namespace Lean
             if (camera == null)
             {
                 camera = Camera.main;
-            }
-            if (transform == null || camera == null)
-            {
-                return;
             }
             var screen = camera.WorldToScreenPoint(transform.position);
             screen += new Vector3(deltaScreenPosition.x, deltaScreenPosition.y, 0f);

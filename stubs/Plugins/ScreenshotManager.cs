@@ -3,11 +3,9 @@ using System.Collections;
 using System.IO;
 using UnityEngine;
 
-public class ScreenshotManager : MonoBehaviour
+public static class ScreenshotManager
 {
-    public static event System.Action<string> ScreenshotFinishedSaving;
-
-    public static IEnumerator Save(string fileName, string albumName = "MyScreenshots", bool callback = false)
+    public static IEnumerator Save(string fileName, string albumName, bool callback)
     {
         var texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
         texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, false);
@@ -17,10 +15,6 @@ public class ScreenshotManager : MonoBehaviour
         string path = Path.Combine(dir, fileName + ".jpg");
         File.WriteAllBytes(path, texture.EncodeToJPG());
         Debug.Log(path);
-        if (callback)
-        {
-            ScreenshotFinishedSaving?.Invoke(path);
-        }
         yield break;
     }
 }

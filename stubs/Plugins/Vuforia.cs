@@ -1,8 +1,6 @@
 // Stand-in for the Vuforia AR SDK (namespace Vuforia), not the real library: trackables whose status the host sets, the behaviour types and factory, a printing CameraDevice.
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 namespace Vuforia
@@ -20,30 +18,21 @@ namespace Vuforia
 
         public string TrackableName => name;
 
-        public Status CurrentStatus { get; private set; } = Status.NOT_FOUND;
+        Status current = Status.NOT_FOUND;
 
         public void RegisterTrackableEventHandler(ITrackableEventHandler handler)
         {
             handlers.Add(handler);
         }
 
-        public bool UnregisterTrackableEventHandler(ITrackableEventHandler handler)
-        {
-            return handlers.Remove(handler);
-        }
-
         // host only: the camera finds or loses the target; handlers hear of a change of status.
         public void SetStatus(Status status)
         {
-            var previous = CurrentStatus;
-            CurrentStatus = status;
-            if (previous == status)
+            var previous = current;
+            current = status;
+            if (previous != status)
             {
-                return;
-            }
-            foreach (var h in handlers.ToArray())
-            {
-                if (!(h is UnityEngine.Object o) || o != null)
+                foreach (var h in handlers)
                 {
                     h.OnTrackableStateChanged(previous, status);
                 }
@@ -94,67 +83,27 @@ namespace Vuforia
 
     public static class BehaviourComponentFactory
     {
-        public static IBehaviourComponentFactory Instance { get; set; } = new ReflectionFactory();
-
-        // Default (platforms with reflection): adds the first concrete subclass found in the loaded assemblies.
-        class ReflectionFactory : IBehaviourComponentFactory
-        {
-            static T Add<T>(GameObject go) where T : Component
-            {
-                var type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types)
-                    .First(t => !t.IsAbstract && typeof(T).IsAssignableFrom(t));
-                return (T)go.AddComponent(type);
-            }
-
-            static IEnumerable<Type> Types(Assembly a)
-            {
-                try
-                {
-                    return a.GetTypes();
-                }
-                catch (ReflectionTypeLoadException e)
-                {
-                    return e.Types.Where(t => t != null);
-                }
-            }
-
-            public MaskOutAbstractBehaviour AddMaskOutBehaviour(GameObject go) => Add<MaskOutAbstractBehaviour>(go);
-            public VirtualButtonAbstractBehaviour AddVirtualButtonBehaviour(GameObject go) => Add<VirtualButtonAbstractBehaviour>(go);
-            public TurnOffAbstractBehaviour AddTurnOffBehaviour(GameObject go) => Add<TurnOffAbstractBehaviour>(go);
-            public ImageTargetAbstractBehaviour AddImageTargetBehaviour(GameObject go) => Add<ImageTargetAbstractBehaviour>(go);
-            public MultiTargetAbstractBehaviour AddMultiTargetBehaviour(GameObject go) => Add<MultiTargetAbstractBehaviour>(go);
-            public CylinderTargetAbstractBehaviour AddCylinderTargetBehaviour(GameObject go) => Add<CylinderTargetAbstractBehaviour>(go);
-            public WordAbstractBehaviour AddWordBehaviour(GameObject go) => Add<WordAbstractBehaviour>(go);
-            public TextRecoAbstractBehaviour AddTextRecoBehaviour(GameObject go) => Add<TextRecoAbstractBehaviour>(go);
-            public ObjectTargetAbstractBehaviour AddObjectTargetBehaviour(GameObject go) => Add<ObjectTargetAbstractBehaviour>(go);
-            public VuMarkAbstractBehaviour AddVuMarkBehaviour(GameObject go) => Add<VuMarkAbstractBehaviour>(go);
-            public VuforiaAbstractConfiguration CreateVuforiaConfiguration() => ScriptableObject.CreateInstance<VuforiaConfiguration>();
-        }
+        public static IBehaviourComponentFactory Instance { get; set; }
     }
 
-    [AttributeUsage(AttributeTargets.Method)]
     public class FactorySetter : Attribute
     {
     }
 
     public class CameraDevice
     {
-        public enum CameraDirection { CAMERA_DEFAULT, CAMERA_BACK, CAMERA_FRONT }
+        public enum CameraDirection { CAMERA_BACK, CAMERA_FRONT }
 
-        public enum FocusMode { FOCUS_MODE_NORMAL, FOCUS_MODE_TRIGGERAUTO, FOCUS_MODE_CONTINUOUSAUTO, FOCUS_MODE_INFINITY, FOCUS_MODE_MACRO }
+        public enum FocusMode { FOCUS_MODE_CONTINUOUSAUTO }
 
         public static CameraDevice Instance { get; } = new CameraDevice();
 
-        static bool Say(string what)
-        {
-            Debug.Log("[camera] " + what);
-            return true;
-        }
+        static void Say(string what) => Debug.Log("[camera] " + what);
 
-        public bool Init(CameraDirection direction) => Say("init " + direction);
-        public bool Deinit() => Say("deinit");
-        public bool Start() => Say("start");
-        public bool Stop() => Say("stop");
-        public bool SetFocusMode(FocusMode mode) => Say("focus " + mode);
+        public void Init(CameraDirection direction) => Say("init " + direction);
+        public void Deinit() => Say("deinit");
+        public void Start() => Say("start");
+        public void Stop() => Say("stop");
+        public void SetFocusMode(FocusMode mode) => Say("focus " + mode);
     }
 }

@@ -5,20 +5,13 @@ namespace SignInServer
 {
     public static class Server
     {
-        class Account
-        {
-            public string Key, Country;
-        }
-
         public static WebApplication Build(string[] args)
         {
             var builder = WebApplication.CreateBuilder(args);
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
             var app = builder.Build();
-            var gate = new object();
-            var accounts = new Dictionary<string, Account>();
-            var codes = new Dictionary<string, string>();      // per account (sendmail/sendmobile)
-            var phoneCodes = new Dictionary<string, string>(); // per mobile (getphonecode)
+            var accounts = new Dictionary<string, string>(); // account -> password
+            var codes = new Dictionary<string, string>();    // account -> code sent (sendmail/sendmobile)
             string scan = "on";
 
             void On(Func<Func<string, string>, object> answer, params string[] paths)
@@ -28,11 +21,7 @@ namespace SignInServer
                     app.Map(path, async (HttpContext c) =>
                     {
                         var form = c.Request.HasFormContentType ? await c.Request.ReadFormAsync() : null;
-                        string F(string k) => form != null && form.ContainsKey(k) ? form[k].ToString() : c.Request.Query[k].ToString();
-                        lock (gate)
-                        {
-                            return Results.Json(answer(F));
-                        }
+                        return Results.Json(answer(k => form == null ? "" : form[k].ToString()));
                     });
                 }
             }
@@ -61,7 +50,7 @@ namespace SignInServer
                     return Fail("nullValue");
                 if (accounts.ContainsKey(n))
                     return Fail("exists");
-                accounts[n] = new Account { Key = k, Country = f("country") };
+                accounts[n] = k;
                 return Ok();
             }, "/AR/SK101R/register", "/SK101R/card/register");
             On(f =>
@@ -69,17 +58,18 @@ namespace SignInServer
                 var m = f("mobile");
                 if (m == "")
                     return Fail("nullValue");
-                Console.WriteLine("[sms] " + (phoneCodes[m] = NewCode()) + " -> " + m);
-                return Ok(phoneCodes[m]);
+                var code = NewCode();
+                Console.WriteLine("[sms] " + code + " -> " + m);
+                return Ok(code);
             }, "/SK101R/card/getphonecode");
             On(f =>
             {
                 string n = f("regNum"), k = f("regKey");
                 if (n == "" || k == "")
                     return Fail("nullValue");
-                if (!accounts.TryGetValue(n, out var a))
+                if (!accounts.TryGetValue(n, out var key))
                     return Fail("accountmiss");
-                return a.Key == k ? Ok() : Fail("pwderror");
+                return key == k ? Ok() : Fail("pwderror");
             }, "/AR/SK101R/login");
 
             string Who(Func<string, string> f) => f("mail") != "" ? f("mail") : f("mobile");
@@ -100,12 +90,10 @@ namespace SignInServer
             }, "/AR/SK101R/sendmail", "/AR/SK101R/sendmobile");
             On(f =>
             {
-                string n = Who(f), s = f("scode"), k = f("newkey");
-                if (n == "" || k == "")
-                    return Fail("nullValue");
-                if (!accounts.TryGetValue(n, out var a) || s == "" || !codes.TryGetValue(n, out var c) || c != s)
+                string n = Who(f);
+                if (!codes.TryGetValue(n, out var c) || c != f("scode"))
                     return Fail("codeerror");
-                a.Key = k;
+                accounts[n] = f("newkey");
                 codes.Remove(n);
                 return Ok();
             }, "/AR/SK101R/changekey", "/AR/SK101R/updatekey");

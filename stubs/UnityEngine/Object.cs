@@ -17,7 +17,6 @@ namespace UnityEngine
         internal Object ShallowCopy() { var o = (Object)MemberwiseClone(); o.id = ++nextId; o.name = name + "(Clone)"; return o; }
         string objName = "";
         public virtual string name { get => objName; set => objName = value ?? ""; }
-        public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
         internal static bool IsNull(Object o) => (object)o == null || o.destroyed;
@@ -27,10 +26,9 @@ namespace UnityEngine
         public override bool Equals(object o) => o is Object u ? this == u : o == null && IsNull(this);
         public override int GetHashCode() => id;
 
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t)
+        public static void Destroy(Object obj)
         {
-            if (!IsNull(obj)) Engine.destroyQueue.Add((obj, Time.time + t));
+            if (!IsNull(obj)) Engine.destroyQueue.Add(obj);
         }
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target)
@@ -38,10 +36,7 @@ namespace UnityEngine
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
             if (go != null) go.transform.root.gameObject.keep = true;
         }
-        public static Object Instantiate(Object original) => Engine.Clone(original, null);
-        public static Object Instantiate(Object original, Transform parent) => Engine.Clone(original, parent);
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
+        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original);
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.ActiveObjects().SelectMany(g => g.components).OfType<T>().ToArray();
     }
 
@@ -52,32 +47,21 @@ namespace UnityEngine
         public Transform transform { get; internal set; }
         public string tag { get; set; } = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, Type.EmptyTypes) { }
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name, params Type[] components) : this(name, components.Length > 0 ? components[0] : typeof(Transform), false)
         {
-            this.name = name;
-            Type tt = components.FirstOrDefault(t => typeof(Transform).IsAssignableFrom(t)) ?? typeof(Transform);
-            AttachTransform((Transform)Activator.CreateInstance(tt, true));
             Engine.roots.Add(this);
-            foreach (Type t in components) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
         }
         internal GameObject(string name, Type transformType, bool asset)
         {
             this.name = name;
             this.asset = asset;
-            AttachTransform((Transform)Activator.CreateInstance(transformType, true));
+            transform = (Transform)Activator.CreateInstance(transformType, true);
+            transform.go = this;
+            components.Add(transform);
         }
-        internal void AttachTransform(Transform t)
-        {
-            t.go = this;
-            transform = t;
-            if (components.Count == 0) components.Add(t); else components[0] = t;
-        }
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !destroyed && (transform.parent == null ? !asset : transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -90,15 +74,6 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
         {
-            if (typeof(Transform).IsAssignableFrom(type))
-            {
-                if (type.IsInstanceOfType(transform)) return transform;
-                Transform old = transform, nt = (Transform)Activator.CreateInstance(type, true);
-                nt.CopyFrom(old);
-                AttachTransform(nt);
-                old.destroyed = true;
-                return nt;
-            }
             Component c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             components.Add(c);
@@ -109,20 +84,13 @@ namespace UnityEngine
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        public T GetComponentInChildren<T>()
         {
-            var list = new List<T>();
-            void Walk(GameObject g)
-            {
-                if (!includeInactive && !g.active) return;
-                list.AddRange(g.GetComponents<T>());
-                foreach (Transform c in g.transform.children.ToArray()) Walk(c.gameObject);
-            }
-            Walk(this);
-            return list.ToArray();
+            if (!active) return default;
+            foreach (T c in GetComponents<T>()) return c;
+            foreach (Transform t in transform.children)
+                if (t.gameObject.GetComponentInChildren<T>() is T c) return c;
+            return default;
         }
         public T GetComponentInParent<T>()
         {
@@ -153,16 +121,11 @@ namespace UnityEngine
         internal bool awoken, enabledCalled, started;
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
+        public string tag => go.tag;
         public override string name { get => go?.name; set { if (go != null) go.name = value; } }
-        public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
         internal virtual void EngineEnable() { }
         internal virtual void EngineDisable() { }
@@ -189,13 +152,11 @@ namespace UnityEngine
         public static void print(object message) => Debug.Log(message);
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.coroutines) if (c.owner == this && c.routine == routine) c.done = true; }
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 
     public class ScriptableObject : Object
     {
-        public ScriptableObject() { }
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
         public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
     }

@@ -5,12 +5,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class Collider : Component
+    public abstract class Collider : Component
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+        public abstract Bounds bounds { get; }
     }
 
     public class BoxCollider : Collider
@@ -21,7 +21,8 @@ namespace UnityEngine
         {
             get
             {
-                var b = new Bounds(transform.TransformPoint(center), Vector3.zero);
+                Vector3 c = transform.TransformPoint(center);
+                var b = new Bounds { min = c, max = c };
                 for (int i = 0; i < 8; i++)
                     b.Encapsulate(transform.TransformPoint(center + Vector3.Scale(size * 0.5f, new Vector3((i & 1) * 2 - 1, (i & 2) - 1, (i & 4) / 2 - 1))));
                 return b;
@@ -33,23 +34,18 @@ namespace UnityEngine
     {
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
-        public Vector3 velocity { get; set; }
+        internal Vector3 velocity;
     }
 
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
-        public Transform transform => rigidbody != null ? rigidbody.transform : collider?.transform;
+        public Transform transform => collider?.attachedRigidbody != null ? collider.attachedRigidbody.transform : collider?.transform;
     }
 
     public static class Physics
@@ -75,7 +71,7 @@ namespace UnityEngine
         {
             List<Collider> all = Colliders();
             var body = all.ToDictionary(c => c, c => c.attachedRigidbody);
-            float dt = Time.fixedDeltaTime;
+            float dt = Time.deltaTime;
             foreach (Rigidbody rb in body.Values.Where(r => r != null && !r.isKinematic).Distinct().ToList())
             {
                 if (rb.useGravity) rb.velocity += gravity * dt;
@@ -139,17 +135,16 @@ namespace UnityEngine
                     if (!m.destroyed && g.activeInHierarchy) Engine.Call(m, trigger ? "OnTriggerEnter" : "OnCollisionEnter", arg);
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             hitInfo = default;
-            float best = maxDistance;
+            float best = float.PositiveInfinity;
             foreach (Collider c in Colliders())
             {
                 Bounds b = c.bounds;
                 if (!b.IntersectRay(ray, out float dist) || dist > best) continue;
                 best = dist;
-                hitInfo = new RaycastHit { collider = c, point = ray.GetPoint(dist), distance = dist };
+                hitInfo = new RaycastHit { collider = c };
             }
             return hitInfo.collider != null;
         }
@@ -158,9 +153,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000;
-        public float aspect => (float)Screen.width / Screen.height;
+        const float nearClipPlane = 0.3f, aspect = 1920f / 1080;
 
         public static Camera main => Engine.ActiveObjects().Where(g => g.tag == "MainCamera").Select(g => g.GetComponent<Camera>())
             .FirstOrDefault(c => c != null && c.enabled);

@@ -20,7 +20,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
         internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         internal object wait;
@@ -32,7 +31,7 @@ namespace UnityEngine
     public static class Engine
     {
         internal static List<GameObject> roots = new List<GameObject>();
-        internal static List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
+        internal static List<Object> destroyQueue = new List<Object>();
         internal static List<Coroutine> coroutines = new List<Coroutine>();
         internal static bool building, inFrame;
         internal static int frame, tick;
@@ -46,7 +45,6 @@ namespace UnityEngine
             {
                 frame++;
                 Time.time = (float)(frame * 0.02);
-                Input.BeginFrame();
                 SceneManager.Tick();
                 StartPass();
                 Each("FixedUpdate");
@@ -60,19 +58,17 @@ namespace UnityEngine
                 Each("LateUpdate");
                 Resume(c => c.wait is WaitForEndOfFrame);
                 AudioSource.Tick();
-                for (int pass = 0; pass < 4; pass++)
+                for (int pass = 0; pass < 4 && destroyQueue.Count > 0; pass++)
                 {
-                    var due = destroyQueue.Where(d => d.at <= Time.time + 1e-3f).ToList();
-                    if (due.Count == 0) break;
-                    destroyQueue.RemoveAll(d => due.Contains(d));
-                    foreach (var d in due) DestroyNow(d.obj);
+                    Object[] due = destroyQueue.ToArray();
+                    destroyQueue.Clear();
+                    foreach (Object o in due) DestroyNow(o);
                 }
                 SceneManager.EndOfFrame();
             }
             finally
             {
                 inFrame = false;
-                Input.EndFrame();
             }
         }
 
@@ -92,7 +88,6 @@ namespace UnityEngine
             Physics.Reset();
             Screen.orientation = ScreenOrientation.LandscapeLeft;
             SystemInfo.supportsGyroscope = false;
-            Application.systemLanguage = SystemLanguage.English;
         }
 
         public static string PathOf(GameObject go) // host only
@@ -218,7 +213,6 @@ namespace UnityEngine
         // ---- destruction ----
         internal static void DestroyNow(Object o)
         {
-            if (o is Transform) { Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead."); return; }
             if (Object.IsNull(o) || o.dying) return;
             o.dying = true;
             if (o is GameObject g)
@@ -266,7 +260,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = owner, routine = routine };
+            var c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             coroutines.Add(c);
             Step(c);
@@ -315,7 +309,7 @@ namespace UnityEngine
         }
 
         // ---- Instantiate ----
-        internal static Object Clone(Object original, Transform parent)
+        internal static Object Clone(Object original)
         {
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -328,18 +322,9 @@ namespace UnityEngine
                 if (pair.Key is Behaviour b) ((Behaviour)pair.Value).isEnabled = b.isEnabled;
                 if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map, 0);
             }
-            Transform ct = copy.transform, st = src.transform;
-            if (parent == null)
-            {
-                roots.Add(copy);
-                ct.lp = st.position;
-                ct.lr = st.rotation;
-            }
-            else
-            {
-                ct.parentT = parent;
-                parent.children.Add(ct);
-            }
+            roots.Add(copy);
+            copy.transform.lp = src.transform.position;
+            copy.transform.lr = src.transform.rotation;
             if (!building && copy.activeInHierarchy) ActivateTree(copy);
             return original is GameObject ? copy : map[original];
         }
@@ -403,7 +388,7 @@ namespace UnityEngine
             return v;
         }
 
-        // ---- types by name (prefabs, .asset files) ----
+        // ---- component and ScriptableObject types by class name (prefabs, .asset files) ----
         static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
         internal static Type FindType(string name)
         {
@@ -413,8 +398,8 @@ namespace UnityEngine
             {
                 Type[] all;
                 try { all = asm.GetTypes(); } catch (ReflectionTypeLoadException e) { all = e.Types.Where(x => x != null).ToArray(); }
-                t = all.FirstOrDefault(x => x.FullName == name) ?? all.FirstOrDefault(x => x.Name == name && typeof(Object).IsAssignableFrom(x)) ?? t;
-                if (t != null && t.FullName == name) break;
+                t = all.FirstOrDefault(x => x.Name == name && typeof(Object).IsAssignableFrom(x));
+                if (t != null) break;
             }
             return types[name] = t;
         }
@@ -424,26 +409,16 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime => 0.02f;
-        public static float fixedDeltaTime => 0.02f;
-        public static int frameCount => Engine.frame;
     }
 
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message?.ToString() ?? "Null");
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogWarning(object message) => Log(message);
         public static void LogError(object message) => Console.WriteLine("[error] " + message);
         public static void LogException(Exception exception) => Engine.LogException(exception);
     }
 
-    public enum SystemLanguage
-    {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish,
-        French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian,
-        Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian,
-        Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
-    }
+    public enum SystemLanguage { English = 10 }
 
     public static class Application
     {
@@ -453,15 +428,10 @@ namespace UnityEngine
             get => dataPath;
             set { dataPath = value; PlayerPrefs.Load(); } // setter: host only
         }
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English; // setter: host only
-        public static void Quit()
-        {
-            foreach (GameObject g in Engine.ActiveObjects())
-                foreach (MonoBehaviour m in g.components.OfType<MonoBehaviour>().ToArray()) Engine.Call(m, "OnApplicationQuit");
-        }
+        public static SystemLanguage systemLanguage => SystemLanguage.English;
     }
 
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = LandscapeLeft }
+    public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3 }
 
     public static class Screen
     {

@@ -73,7 +73,7 @@ namespace UnityEngine.SceneManagement
             try
             {
                 foreach (GameObject g in Engine.roots.Where(r => !r.keep).ToArray()) Engine.DestroyNow(g);
-                Engine.destroyQueue.RemoveAll(d => Object.IsNull(d.obj));
+                Engine.destroyQueue.RemoveAll(Object.IsNull);
                 Console.WriteLine("[scene] " + sceneName);
                 active = sceneName;
                 if (!builders.TryGetValue(sceneName, out Action build))

@@ -10,21 +10,16 @@ namespace UnityEngine
     {
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
     }
 
     public class WWW : IDisposable
     {
-        public string url { get; }
         public string text { get; private set; } = "";
-        public byte[] bytes { get; private set; } = new byte[0];
         public string error { get; private set; }
-        public bool isDone { get; private set; }
 
         public WWW(string url) : this(url, (WWWForm)null) { }
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             string method = form == null ? "GET" : "POST";
             string status;
             try
@@ -33,10 +28,7 @@ namespace UnityEngine
                 using var request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, url);
                 if (form != null) request.Content = new FormUrlEncodedContent(form.fields);
                 using HttpResponseMessage response = client.Send(request);
-                using var ms = new System.IO.MemoryStream();
-                response.Content.ReadAsStream().CopyTo(ms);
-                bytes = ms.ToArray();
-                text = Encoding.UTF8.GetString(bytes);
+                text = new System.IO.StreamReader(response.Content.ReadAsStream(), Encoding.UTF8).ReadToEnd();
                 int code = (int)response.StatusCode;
                 status = code.ToString();
                 if (code < 200 || code > 299) error = code + " " + response.ReasonPhrase;
@@ -46,7 +38,6 @@ namespace UnityEngine
                 error = e is OperationCanceledException ? "Request timeout" : e.InnerException?.Message ?? e.Message;
                 status = error;
             }
-            isDone = true;
             Console.WriteLine("[www] " + method + " " + url + " -> " + status);
         }
 

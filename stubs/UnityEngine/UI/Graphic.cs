@@ -15,35 +15,13 @@ namespace UnityEngine.UI
 {
     public class VertexHelper
     {
-        private readonly List<UIVertex> m_Verts = new List<UIVertex>();
-        private readonly List<int> m_Indices = new List<int>();
-
-        public int currentVertCount
-        {
-            get { return m_Verts.Count; }
-        }
+        internal readonly List<UIVertex> m_Verts = new List<UIVertex>();
+        internal readonly List<int> m_Indices = new List<int>();
 
         public void Clear()
         {
             m_Verts.Clear();
             m_Indices.Clear();
-        }
-
-        public void AddVert(UIVertex v)
-        {
-            m_Verts.Add(v);
-        }
-
-        public void AddTriangle(int idx0, int idx1, int idx2)
-        {
-            m_Indices.Add(idx0);
-            m_Indices.Add(idx1);
-            m_Indices.Add(idx2);
-        }
-
-        public void PopulateUIVertex(ref UIVertex vertex, int i)
-        {
-            vertex = m_Verts[i];
         }
 
         public void GetUIVertexStream(List<UIVertex> stream)
@@ -116,28 +94,17 @@ namespace UnityEngine.UI
             get { return transform as RectTransform; }
         }
 
-        public Canvas canvas
-        {
-            get { return GetComponentInParent<Canvas>(); }
-        }
-
-        public virtual void SetAllDirty()
-        {
-            SetVerticesDirty();
-        }
-
         public virtual void SetVerticesDirty()
         {
             var rt = rectTransform;
             Rect r = rt != null ? rt.rect : new Rect(-50, -50, 100, 100);
             Color32 c = color;
             var vh = new VertexHelper();
-            vh.AddVert(new UIVertex { position = new Vector3(r.xMin, r.yMin, 0), color = c });
-            vh.AddVert(new UIVertex { position = new Vector3(r.xMin, r.yMax, 0), color = c });
-            vh.AddVert(new UIVertex { position = new Vector3(r.xMax, r.yMax, 0), color = c });
-            vh.AddVert(new UIVertex { position = new Vector3(r.xMax, r.yMin, 0), color = c });
-            vh.AddTriangle(0, 1, 2);
-            vh.AddTriangle(2, 3, 0);
+            foreach (var (x, y) in new[] { (r.xMin, r.yMin), (r.xMin, r.yMax), (r.xMax, r.yMax), (r.xMax, r.yMin) })
+            {
+                vh.m_Verts.Add(new UIVertex { position = new Vector3(x, y, 0), color = c });
+            }
+            vh.m_Indices.AddRange(new[] { 0, 1, 2, 2, 3, 0 });
             foreach (var effect in GetComponents<BaseMeshEffect>())
             {
                 if (effect.enabled)
@@ -145,19 +112,12 @@ namespace UnityEngine.UI
                     effect.ModifyMesh(vh);
                 }
             }
-            var colors = new List<Color32>();
-            var v = new UIVertex();
-            for (int i = 0; i < vh.currentVertCount; i++)
-            {
-                vh.PopulateUIVertex(ref v, i);
-                colors.Add(v.color);
-            }
-            meshColors = colors;
+            meshColors = vh.m_Verts.ConvertAll(v => v.color);
         }
 
         private void OnEnable()
         {
-            SetAllDirty();
+            SetVerticesDirty();
         }
     }
 
@@ -173,7 +133,7 @@ namespace UnityEngine.UI
         public Sprite sprite
         {
             get { return m_Sprite; }
-            set { if (m_Sprite == value) return; m_Sprite = value; SetAllDirty(); }
+            set { if (m_Sprite == value) return; m_Sprite = value; SetVerticesDirty(); }
         }
 
         public float fillAmount
@@ -190,7 +150,7 @@ namespace UnityEngine.UI
         public Texture texture
         {
             get { return m_Texture; }
-            set { if (m_Texture == value) return; m_Texture = value; SetAllDirty(); }
+            set { if (m_Texture == value) return; m_Texture = value; SetVerticesDirty(); }
         }
     }
 
@@ -221,10 +181,7 @@ namespace UnityEngine.UI
                 Graphic g = graphics[i];
                 if (g.enabled && g.raycastTarget && g.rectTransform != null && g.rectTransform.screenRect.Contains(eventData.position))
                 {
-                    resultAppendList.Add(new RaycastResult
-                    {
-                        gameObject = g.gameObject, module = this, index = resultAppendList.Count, screenPosition = eventData.position
-                    });
+                    resultAppendList.Add(new RaycastResult { gameObject = g.gameObject });
                 }
             }
         }

@@ -8,18 +8,6 @@ namespace UnityEngine.UI
 {
     public class Selectable : UIBehaviour
     {
-        [SerializeField] private bool m_Interactable = true;
-
-        public bool interactable
-        {
-            get { return m_Interactable; }
-            set { m_Interactable = value; }
-        }
-
-        public virtual bool IsInteractable()
-        {
-            return m_Interactable;
-        }
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -39,7 +27,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (IsActive() && IsInteractable())
+            if (IsActive())
             {
                 m_OnClick.Invoke();
             }
@@ -94,7 +82,7 @@ namespace UnityEngine.UI
                 return;
             }
             m_IsOn = value;
-            if (m_Group != null && m_Group.IsActive() && IsActive() && (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff)))
+            if (m_Group != null && m_Group.IsActive() && IsActive() && (m_IsOn || !m_Group.AnyTogglesOn()))
             {
                 m_IsOn = true;
                 m_Group.NotifyToggleOn(this);
@@ -113,7 +101,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (IsActive() && IsInteractable())
+            if (IsActive())
             {
                 isOn = !isOn;
             }
@@ -143,7 +131,6 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : UIBehaviour
     {
-        public bool allowSwitchOff;
         private readonly List<Toggle> m_Toggles = new List<Toggle>();
 
         public void RegisterToggle(Toggle toggle)
@@ -159,7 +146,7 @@ namespace UnityEngine.UI
             m_Toggles.Remove(toggle);
         }
 
-        public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
+        public void NotifyToggleOn(Toggle toggle)
         {
             foreach (var t in m_Toggles.ToArray())
             {
@@ -173,17 +160,6 @@ namespace UnityEngine.UI
         public bool AnyTogglesOn()
         {
             return m_Toggles.Exists(t => t != null && t.isOn);
-        }
-
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool old = allowSwitchOff;
-            allowSwitchOff = true;
-            foreach (var t in m_Toggles.ToArray())
-            {
-                t.isOn = false;
-            }
-            allowSwitchOff = old;
         }
     }
 
@@ -224,17 +200,7 @@ namespace UnityEngine.UI
         [Serializable]
         public class OptionData
         {
-            public OptionData()
-            {
-            }
-
-            public OptionData(string text)
-            {
-                this.text = text;
-            }
-
             public string text { get; set; }
-            public Sprite image { get; set; }
         }
 
         [Serializable]
@@ -250,7 +216,6 @@ namespace UnityEngine.UI
         public List<OptionData> options
         {
             get { return m_Options; }
-            set { m_Options = value; RefreshShownValue(); }
         }
 
         // As Unity: no change (or no options) does nothing; else clamped, shown in captionText, then onValueChanged.
@@ -263,7 +228,7 @@ namespace UnityEngine.UI
                 {
                     return;
                 }
-                m_Value = Mathf.Clamp(value, 0, m_Options.Count - 1);
+                m_Value = Math.Clamp(value, 0, m_Options.Count - 1);
                 RefreshShownValue();
                 onValueChanged.Invoke(m_Value);
             }
@@ -292,7 +257,6 @@ namespace UnityEngine.UI
 
         public ScrollEvent onValueChanged = new ScrollEvent();
         [SerializeField] private float m_Value;
-        [SerializeField] private float m_Size = 0.2f;
 
         public float value
         {
@@ -309,15 +273,10 @@ namespace UnityEngine.UI
             }
         }
 
-        public float size
-        {
-            get { return m_Size; }
-            set { m_Size = Mathf.Clamp01(value); }
-        }
+        public float size { get; set; }
     }
 
-    // Normalized positions (0..1, start at the top-left) invoke onValueChanged when they change; content is
-    // moved within viewport (or this rect) when it is bigger.
+    // Normalized positions (0..1, start at the top-left) invoke onValueChanged when they change.
     public class ScrollRect : UIBehaviour
     {
         [Serializable]
@@ -325,52 +284,22 @@ namespace UnityEngine.UI
         {
         }
 
-        public RectTransform content;
-        public RectTransform viewport;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         [SerializeField] private Vector2 m_Position = new Vector2(0, 1);
-
-        public Vector2 normalizedPosition
-        {
-            get { return m_Position; }
-            set
-            {
-                var v = new Vector2(Mathf.Clamp01(value.x), Mathf.Clamp01(value.y));
-                if (v == m_Position)
-                {
-                    return;
-                }
-                m_Position = v;
-                PlaceContent();
-                onValueChanged.Invoke(v);
-            }
-        }
-
-        private void PlaceContent()
-        {
-            var view = viewport != null ? viewport : transform as RectTransform;
-            if (content != null && view != null)
-            {
-                Vector2 hidden = content.rect.size - view.rect.size, p = content.anchoredPosition;
-                content.anchoredPosition = new Vector2(hidden.x > 0 ? hidden.x * (0.5f - m_Position.x) : p.x, hidden.y > 0 ? hidden.y * (0.5f - m_Position.y) : p.y);
-            }
-        }
-
-        private void OnEnable()
-        {
-            PlaceContent();
-        }
-
-        public float horizontalNormalizedPosition
-        {
-            get { return m_Position.x; }
-            set { normalizedPosition = new Vector2(value, m_Position.y); }
-        }
 
         public float verticalNormalizedPosition
         {
             get { return m_Position.y; }
-            set { normalizedPosition = new Vector2(m_Position.x, value); }
+            set
+            {
+                float v = Mathf.Clamp01(value);
+                if (v == m_Position.y)
+                {
+                    return;
+                }
+                m_Position.y = v;
+                onValueChanged.Invoke(m_Position);
+            }
         }
     }
 }
