@@ -41,6 +41,7 @@ public class ElephantGame : MonoBehaviour
     private bool isStop = true;
 
     bool hadGetRandom;
+    private Vector3 elephantStartPos;//大象初始位置
     void Awake()
     {
         // Hidden until the countdown scales it up; the start sequence scales it 0 to 1 and back
@@ -55,6 +56,7 @@ public class ElephantGame : MonoBehaviour
         EventTriggerListener.Get(Btn_Back2).onClick = __ClikBtn_Back;
         EventTriggerListener.Get(m_InstroduceBtn).onClick = _InstroduceBtn;
         elepAnitor = elephant.GetComponent<Animator>();
+        elephantStartPos = elephant.localPosition;
 
 
         // With a gyroscope the player tilts and first dismisses the instructions, which then start
@@ -111,7 +113,7 @@ public class ElephantGame : MonoBehaviour
     }
 
     /// <summary>
-    /// Also the retry path: it resets the score and position, then plays four sprites from dowmTime
+    /// Also the retry path: it resets the timer, the rig and the elephant, then plays four sprites from dowmTime
     /// (at least four entries needed) before unfreezing play, about 4 seconds in all.
     /// </summary>
     void __ClikstartPlayBtn(GameObject go)
@@ -121,8 +123,9 @@ public class ElephantGame : MonoBehaviour
         uptime = 0;
         m_time.text = uptime + "";
         // Put the rig back at its start pose so the player can line the elephant up before play
-        // resumes.
+        // resumes, and the elephant back where the scene placed it, off the edge it fell from.
         transform.localPosition = new Vector3(-0.033f, 0f, 0.2f);//开始游戏方便玩家把大象摆好位置
+        elephant.localPosition = elephantStartPos;
 
         timeImage.sprite = dowmTime[0];
         timeImage.transform.DOScale(Vector3.one, 0.3f).OnComplete(() =>

@@ -196,6 +196,7 @@ public class OstrichRunningSceneManager : MonoBehaviour
         totalTime = 0;
         anim.speed = 1;
         score = 0;
+        score_Text.text = score.ToString();
         gameOver = false;
         blood = 1;
         Speed = 0.8f;

@@ -76,6 +76,7 @@ public class OstrichElephantTests
     public void Ostrich_ObstacleEndsRun_RestartAndBack()
     {
         var item = SteerToFirst(t => t.tag == "obstacles");
+        Hit(M.randomA_Text.text);
         string o = PassThenOff(item.position.z) + Harness.Do("wait 3");
         Assert.Contains("碰到障碍物 \n", o.Replace("\r", ""));
         Assert.Contains("[anim] Ostrich middle", o);
@@ -85,6 +86,7 @@ public class OstrichElephantTests
         Harness.Do("wait 1");
         Assert.Equal(z, Runner.position.z);
         o = Harness.Do("click m_Btn_ReStart", "wait 0.5");
+        Assert.Equal("0", M.score_Text.text);
         Assert.Contains("[anim] Ostrich run", o);
         Assert.Contains("active=False", Harness.Show("FailPanel"));
         Assert.Equal(1f, Fill(), 3);
@@ -193,6 +195,9 @@ public class OstrichElephantTests
         Assert.Contains("active=False", Harness.Show("FailPanel"));
         Assert.Contains("text=\"0\"", Harness.Show("m_time"));
         Assert.Contains("sprite=time_3", Harness.Show("timeImage"));
+        Assert.Equal(0.2f, Elephant.localPosition.z, 3);
+        Assert.Contains("forwardDown", Harness.Do("wait 5.5"));
+        Assert.Contains("FailPanel active=True", Harness.Show("FailPanel"));
         Assert.Contains("[scene] Loading", Harness.Do("click Btn_Back", "wait 0.2"));
     }
 
@@ -215,7 +220,7 @@ public class OstrichElephantTests
     {
         Scene("Elephant");
         Assert.Contains("forwardDown", Harness.Do("wait 5.5"));
-        Harness.Do("click startPlayBtn", "wait 4.5");
+        Harness.Do("click startPlayBtn", "down m_LeftBtn", "wait 4.5");
         int t = int.Parse(M_time());
         Harness.Do("wait 3");
         Assert.Equal(t + 3, int.Parse(M_time()));
