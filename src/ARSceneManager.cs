@@ -301,10 +301,10 @@ public class ARSceneManager : MonoBehaviour {
 
         // The voice file is found at "AudioSources/<language>/<assetName>". It plays as soon as it
         // is loaded, with background music paused for its length.
-        AudioClip LisenceEffectAuido = Instantiate(mLisenceEffectAuido);
-
         if (mLisenceEffectAuido != null)
         {
+            AudioClip LisenceEffectAuido = Instantiate(mLisenceEffectAuido);
+
             m_AudioSource.clip = LisenceEffectAuido;
 
             StartCoroutine(ControlBGMusicPlay(m_NativeAudioName.clip.length));
@@ -324,8 +324,8 @@ public class ARSceneManager : MonoBehaviour {
     public AllModelData GetExcelData(string trackableName)
     {
         // A linear search picks the list for the stored language flag, and the first row with a
-        // matching trackable name wins. The result is null when no branch matches the flag or no
-        // row has that name.
+        // matching trackable name wins; an unset flag reads English. The result is null when no
+        // branch matches the flag or no row has that name.
         if (PlayerPrefs.GetString("LanguageFlag") == DataTypeManager.Country.Chinese.ToString())
         {
             foreach (var item in DataElementHolder.Instances.allModelData_ch)
@@ -386,7 +386,7 @@ public class ARSceneManager : MonoBehaviour {
                 }
             }
         }
-        else if (PlayerPrefs.GetString("LanguageFlag") == null)
+        else if (string.IsNullOrEmpty(PlayerPrefs.GetString("LanguageFlag")))
         {
             foreach (var item in DataElementHolder.Instances.allModelData_en)
             {

@@ -6,6 +6,8 @@ using UnityEngine.UI;
 
 public class BubbleMove : MonoBehaviour {
 
+    bool isEaten;
+
     // Use this for initialization
     void Start()
     {
@@ -31,10 +33,12 @@ public class BubbleMove : MonoBehaviour {
     void Update()
     {
         float t_distemce = Vector2.Distance(transform.position, LionGamManager.Instacne.lion_Mouth.position);
-        // Only items between 0.8 and 1.5 units from lion_Mouth are eaten. An item closer than 0.8
-        // is ignored.
-        if (t_distemce > 0.8f && t_distemce < 1.5)
+        // Only items between 0.8 and 1.5 units from lion_Mouth are eaten, once: the fall stops and
+        // the item moves into the mouth. An item closer than 0.8 is ignored.
+        if (!isEaten && t_distemce > 0.8f && t_distemce < 1.5)
         {
+            isEaten = true;
+            DOTween.Kill(transform, false);
 
             LionGamManager.Instacne.m_Lion.GetChild(0).GetComponent<Animator>().Play("eat");
 

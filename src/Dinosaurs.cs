@@ -13,10 +13,10 @@ public class Dinosaurs : IData{
 	/// </summary>
 	public void Collection(DB_Row dr){
 		this.IDName = DataUtil.GetStringData(dr, "ID");
-		this.Name = DataUtil.GetStringData(dr,"modelID");
-		this.Facts = DataUtil.GetStringData(dr,"ModelName");
-		this.VID = DataUtil.GetStringData(dr,"DESC");
-		this.TargetID  = DataUtil.GetStringData(dr,"VID");
+		this.Name = DataUtil.GetStringData(dr,"ModelName");
+		this.Facts = DataUtil.GetStringData(dr,"DESC");
+		this.VID = DataUtil.GetStringData(dr,"VID");
+		this.TargetID  = DataUtil.GetStringData(dr,"modelID");
 	}
 	
 	public string GetIDName() {

@@ -51,8 +51,8 @@ public class FirstViewController : MonoBehaviour {
         transform.position = target.position + (rotation * direction);
     }
     /// <summary>
-    /// Keeps the field of view between 20 and 65. Once a limit is passed, further change in that
-    /// direction is ignored.
+    /// Keeps the field of view between 20 and 65. A change past a limit stops the view at it, and
+    /// further change in that direction is ignored.
     /// </summary>
     void BigORSmall(float Size) {
         if (Size > 0) {
@@ -60,7 +60,6 @@ public class FirstViewController : MonoBehaviour {
             fileCView = fileCView + Size;
             if (fileCView > 65) {
                 fileCView = 65f;
-                return;
             }
             Camera.main.fieldOfView = fileCView;
         }
@@ -69,7 +68,6 @@ public class FirstViewController : MonoBehaviour {
             fileCView = fileCView + Size;
             if (fileCView < 20) {
                 fileCView = 20f;
-                return;
             }
             Camera.main.fieldOfView = fileCView;
         }

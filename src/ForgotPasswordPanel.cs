@@ -30,7 +30,6 @@ public class ForgotPasswordPanel : MonoBehaviour
     public InputField newPwd;
     public GameObject Image_Gray;
     public Text timeleft;
-    string sendScode;
     Coroutine countdown;
     //返回按钮
     public GameObject Btn_Back;
@@ -115,7 +114,7 @@ public class ForgotPasswordPanel : MonoBehaviour
     }
     IEnumerator SetPwds()
     {
-        if (!scode.text.Equals(sendScode))
+        if (string.IsNullOrEmpty(scode.text))
         {
             Util();
             LoginFail(ReadAssetData.Instances.GetDataByTextID("11"));
@@ -132,7 +131,10 @@ public class ForgotPasswordPanel : MonoBehaviour
                 yield return wwws;
 
                 if (wwws.error != null)
+                {
                     print(wwws.error);
+                    LoginFail(ReadAssetData.Instances.GetDataByTextID("5"));
+                }
                 else
                 {
                     JsonData json = JsonMapper.ToObject(wwws.text);
@@ -146,7 +148,7 @@ public class ForgotPasswordPanel : MonoBehaviour
                     else
                     {
                         Util();
-                        LoginFail(ReadAssetData.Instances.GetDataByTextID("12"));
+                        LoginFail(ReadAssetData.Instances.GetDataByTextID(json["msg"].ToString().Equals("codeerror") ? "11" : "12"));
                         print("设置失败");
                     }
                 }
@@ -158,7 +160,7 @@ public class ForgotPasswordPanel : MonoBehaviour
     }
     IEnumerator SetMobilePwds()
     {
-        if (!scode.text.Equals(sendScode))
+        if (string.IsNullOrEmpty(scode.text))
         {
             Util();
             LoginFail(ReadAssetData.Instances.GetDataByTextID("11"));
@@ -175,7 +177,10 @@ public class ForgotPasswordPanel : MonoBehaviour
                 yield return wwws;
 
                 if (wwws.error != null)
+                {
                     print(wwws.error);
+                    LoginFail(ReadAssetData.Instances.GetDataByTextID("5"));
+                }
                 else
                 {
                     JsonData json = JsonMapper.ToObject(wwws.text);
@@ -189,7 +194,7 @@ public class ForgotPasswordPanel : MonoBehaviour
                     else
                     {
                         Util();
-                        LoginFail(ReadAssetData.Instances.GetDataByTextID("12"));
+                        LoginFail(ReadAssetData.Instances.GetDataByTextID(json["msg"].ToString().Equals("codeerror") ? "11" : "12"));
                         print("设置失败");
                     }
                 }
@@ -254,14 +259,16 @@ public class ForgotPasswordPanel : MonoBehaviour
                         yield return www1;
 
                         if (www1.error != null)
+                        {
                             print(www1.error);
+                            LoginFail(ReadAssetData.Instances.GetDataByTextID("5"));
+                        }
                         else
                         {
                             JsonData json2 = JsonMapper.ToObject(www1.text);
                             if (json2["result"].ToString().Equals("ok"))
                             {
                                 Util();
-                                sendScode = json2["data"].ToString();
                                 Hide();
                                 
                             }
@@ -326,14 +333,16 @@ public class ForgotPasswordPanel : MonoBehaviour
                         yield return www1;
 
                         if (www1.error != null)
+                        {
                             print(www1.error);
+                            LoginFail(ReadAssetData.Instances.GetDataByTextID("5"));
+                        }
                         else
                         {
                             JsonData json2 = JsonMapper.ToObject(www1.text);
                             if (json2["result"].ToString().Equals("ok"))
                             {
                                 Util();
-                                sendScode = json2["data"].ToString();
                                 Hide();
                             }
                             else

@@ -64,7 +64,10 @@ public class GestureControl : MonoBehaviour
             {
                 transform.Rotate(Vector3.left * -deltaMove.y * 1, Space.World);
             }
-            transform.Rotate(Vector3.up * -deltaMove.x * 1, Space.World);
+            if (!freezeY)
+            {
+                transform.Rotate(Vector3.up * -deltaMove.x * 1, Space.World);
+            }
 
 
         }

@@ -20,6 +20,7 @@ public class Judgment : MonoBehaviour
         Toggle_on.onValueChanged.AddListener(OnToggleOn);
         Toggle_Off.onValueChanged.AddListener(OnToggleOff);
         EventTriggerListener.Get(SureBtn).onClick = OnSureBtnClick;
+        _state = Toggle_Off.isOn ? "off" : "on";
 
     }
     private void OnToggleOn(bool check)

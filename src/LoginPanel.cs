@@ -82,7 +82,6 @@ public class LoginPanel : MonoBehaviour
     ///登陆按钮点击事件
     void Btn_LoginClick(GameObject o)
     {
-        PlayerPrefs.SetString("newPassword", _pwd.text);
         StartCoroutine(OnClick());
     }
     ///忘记密码按钮点击事件

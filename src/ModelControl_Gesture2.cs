@@ -9,8 +9,8 @@ public class ModelControl_Gesture2 : MonoBehaviour
     {
 
         ShowCamera = transform.GetComponentInParent<Camera>();
-        fileCView = ShowCamera.fieldOfView;
         ShowCamera.fieldOfView = 60;
+        fileCView = ShowCamera.fieldOfView;
     }
 
     // Update is called once per frame

@@ -29,6 +29,7 @@ public class QuizzesPanel : MonoBehaviour
     public GameObject ChoiceB;
     public GameObject ChoiceC;
     private int rightAnswer;
+    private bool isAnswered;
     public Transform[] wrong;
     public GameObject btn_back;
     public AudioSource wrongAudio;
@@ -126,6 +127,12 @@ public class QuizzesPanel : MonoBehaviour
     /// </summary>
     private void ChoiceRightAnswer()
     {
+        // A second tap on the right choice while the first one plays out does nothing.
+        if (isAnswered)
+        {
+            return;
+        }
+        isAnswered = true;
         rightAudio.Play();
         Debug.Log("答对了");
         // The "?" box flips to reveal the correct answer.
@@ -196,6 +203,7 @@ public class QuizzesPanel : MonoBehaviour
     IEnumerator CreateQuestion(float time)
     {
         yield return new WaitForSeconds(time);
+        isAnswered = false;
         int first = 0;
         int two = 0;
         int s = Random.Range(0, allSuanFa.Length);

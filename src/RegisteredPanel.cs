@@ -130,7 +130,6 @@ public class RegisteredPanel : MonoBehaviour {
     void Btn_LoginClick(GameObject o)
     {
         o.transform.DOPunchScale(new Vector3(0.4F, 0.4F, 0.4F), 0.1F, 10, 1);
-        PlayerPrefs.SetString("newPassword",_pwd.text);
         AsyncLoad.AsyncLoading("MainScene");
         PlayerPrefs.SetString("hadLogin", "yes");
     }
@@ -241,6 +240,7 @@ public class RegisteredPanel : MonoBehaviour {
                 if (www1.error != null)
                 {
                     Debug.Log(www1.error);
+                    LoginFail(ReadAssetData.Instances.GetDataByTextID("5"));
                 }
                 else
                 {
@@ -249,12 +249,13 @@ public class RegisteredPanel : MonoBehaviour {
                     {
                         _email.text = string.Empty;
                         _pwd.text = string.Empty;
-                        _controy.value = 0;
+                        _controy.SetValueWithoutNotify(0);
                         StartCoroutine(ShowPP());
                     }
                     else
                     {
                         Debug.Log(jd2["msg"].ToString());
+                        LoginFail(ReadAssetData.Instances.GetDataByTextID("35"));
                     }
                 }
             }

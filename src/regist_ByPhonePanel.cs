@@ -13,7 +13,6 @@ public class regist_ByPhonePanel : MonoBehaviour {
     public GameObject RegisterPanel;
     public GameObject mBtn_Register;
 
-    private string code;
     private string dotype="1";
     public GameObject btn_GetCode;
     public InputField inputcode;
@@ -37,7 +36,6 @@ public class regist_ByPhonePanel : MonoBehaviour {
             delegate {
                
                 o.transform.DOPunchScale(new Vector3(0.4F, 0.4F, 0.4F), 0.1F, 10, 1);
-                PlayerPrefs.SetString("newPassword", _pwd.text);
                 AsyncLoad.AsyncLoading("MainScene");
                 PlayerPrefs.SetString("hadLogin", "yes");
             });
@@ -100,7 +98,7 @@ public class regist_ByPhonePanel : MonoBehaviour {
 
     void Btn_RegisterClick(GameObject o)
     {
-        if (inputcode.text!=code)
+        if (string.IsNullOrEmpty(inputcode.text))
         {
             LoginFail("验证码错误");
             return;
@@ -118,6 +116,7 @@ public class regist_ByPhonePanel : MonoBehaviour {
         form2.AddField("country", "中国");
         form2.AddField("regNum", phoneNum.text);
         form2.AddField("regKey", _pwd.text);
+        form2.AddField("scode", inputcode.text);
 
         print(form2.ToString());
 
@@ -190,7 +189,6 @@ public class regist_ByPhonePanel : MonoBehaviour {
                     {
                        StartCoroutine(TheCountdown(90F));
                         SentSuccess();
-                        code = data["data"].ToString();
                     }
                     else
                     {

@@ -56,6 +56,12 @@ public class ARSceneTests
         Assert.Contains("text=\"" + row.m_modelName + "\"", Harness.Show("titleText"));
         Assert.Contains("text=\"" + row.m_modelDesc + "\"", Harness.Show("DescText"));
         Assert.Contains("[audio] NativeAudioName play elephant_fr", o);
+
+        AR("");
+        o = Harness.Do("track Lion found", "wait 0.6");
+        Assert.DoesNotContain("[error]", o);
+        Assert.Contains("text=\"Lion\"", Harness.Show("titleText"));
+        Assert.Contains("active=True", Harness.Show("Btn_game"));
     }
 
     [Fact]

@@ -18,8 +18,8 @@ public class DataTableTests
         DinosaursManger.Instances.Clear();
         DinosaursManger.Instances.Fill(Table("DataTableTests_rows", "Lion \tm4\tLion\tKing of the savanna\tv4", "Crocodile\tm5\tCrocodile\tLives in rivers\tv5"));
         Dinosaurs lion = DinosaursManger.Instances.GetByIDName("Lion");
-        Assert.Equal(new[] { "Lion ", "m4", "Lion", "King of the savanna", "v4" }, new[] { lion.IDName, lion.Name, lion.Facts, lion.VID, lion.TargetID });
-        Assert.Equal("Lives in rivers", DinosaursManger.Instances.GetByIDName("Crocodile").VID);
+        Assert.Equal(new[] { "Lion ", "Lion", "King of the savanna", "v4", "m4" }, new[] { lion.IDName, lion.Name, lion.Facts, lion.VID, lion.TargetID });
+        Assert.Equal("Lives in rivers", DinosaursManger.Instances.GetByIDName("Crocodile").Facts);
     }
 
     [Fact]

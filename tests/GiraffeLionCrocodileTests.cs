@@ -96,22 +96,28 @@ public class GiraffeLionCrocodileTests
         }
     }
 
+    // The last block of the target is the top piece (no ordinary one is left to come), and it wins.
     [Fact]
-    public void GiraffeShowsTheWinPanelAtTheTarget()
+    public void GiraffeTopsTheTowerAndShowsTheWinPanelAtTheTarget()
     {
-        Scene("Giraffe");
-        Harness.Do("click 50Btn", "wait 0.3");
-        Assert.Equal(50, G.m_Target);
-        for (int i = 0; i < 49; i++)
+        foreach (int target in new[] { 50, 100 })
         {
-            G.rightRg.Push(G.floor);
+            Scene("Giraffe");
+            Harness.Do("click " + target + "Btn", "wait 0.3");
+            Assert.Equal(target, G.m_Target);
+            for (int i = 0; i < target - 2; i++)
+            {
+                G.rightRg.Push(G.floor);
+            }
+            Drop(-1, 1);
+            G.pre = new Transform[0];
+            Drop(-0.006f, 0.006f);
+            Harness.Do("wait 3.5");
+            Assert.Equal(target, G.rightRg.Count);
+            Assert.Contains("active=True", Harness.Show("winGameOver"));
+            Assert.Contains("text=\"" + target + "m\"", Harness.Show("historyScore"));
+            Assert.Equal(target, PlayerPrefs.GetInt("historyScore"));
         }
-        Drop(-1, 1);
-        Harness.Do("wait 3.5");
-        Assert.Equal(50, G.rightRg.Count);
-        Assert.Contains("active=True", Harness.Show("winGameOver"));
-        Assert.Contains("text=\"50m\"", Harness.Show("historyScore"));
-        Assert.Equal(50, PlayerPrefs.GetInt("historyScore"));
     }
 
     [Fact]
@@ -160,6 +166,10 @@ public class GiraffeLionCrocodileTests
         Assert.Contains("[anim] Lion/lion eat", o);
         Assert.Contains("[fx] Main Camera/effectVegetables play", o);
         Assert.Contains("[fx] Main Camera/EffectBomb play", o);
+        foreach (var (fx, kinds) in new[] { ("effectMeat", "food_03 food_04"), ("effectVegetables", "food_01 food_02"), ("EffectBomb", "bomb") })
+        {
+            Assert.Equal(eaten.Count(kinds.Split(' ').Contains), o.Split(fx + " play").Length - 1);
+        }
 
         Harness.Do("wait 38");
         Assert.Contains("text=\"0\"", Harness.Show("m_time"));

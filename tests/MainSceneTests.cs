@@ -96,6 +96,7 @@ public class MainSceneTests
         Assert.True(Active("MainBtnPanel"));
         Assert.False(Active("LoginAndRegisterPanel"));
         Assert.Equal("yes", Pref("hadLogin"));
+        Assert.Null(Pref("newPassword"));
     }
 
     static string Tip(string id) => ReadAssetData.Instances.GetDataByTextID(id);
@@ -121,6 +122,7 @@ public class MainSceneTests
         Harness.Do("wait 1.5");
         Register(mail, "pw");
         Assert.Equal(Tip("Add09"), Text("Tips/Success_Login/Text"));
+        Assert.Equal("English", Pref("LanguageFlag"));
         Register(mail, "pw");
         Assert.Equal(Tip("9"), Text("Tips/Fail/Text"));
         Harness.Do("click Btn_Login", "wait 1.6");
@@ -136,13 +138,14 @@ public class MainSceneTests
         string phone = "139" + Random.Shared.Next(10000000, 99999999);
         var log = Harness.Do("click Btn_Register", "wait 0.4", "choose _controy 0", "click btn_Select_Phone", "wait 0.2",
             "type phoneNum " + phone, "type regist_ByPhone/_pwd pw", "click btn_GetCode", "wait 0.2");
-        string code = Regex.Match(log, "\"data\":\"(\\d{6})\"").Groups[1].Value;
+        string code = Regex.Match(log, @"\[sms\] (\d{6}) -> " + phone).Groups[1].Value;
         Assert.NotEmpty(code);
+        Assert.DoesNotContain("\"data\":\"" + code, log);
         Assert.True(Active("regist_ByPhone/Image_Gray") && Shown("Success"));
         Harness.Do("wait 1");
         Assert.Equal("89s", Text("regist_ByPhone/timeleft"));
         Harness.Do("type inputcode " + (code == "000000" ? "1" : "0") + "00000", "click regist_ByPhone/mBtn_Register", "wait 0.3");
-        Assert.Equal("验证码错误", Text("Tips/Fail/Text"));
+        Assert.Equal(Tip("35"), Text("Tips/Fail/Text"));
         Harness.Do("wait 1.5", "type inputcode " + code, "click regist_ByPhone/mBtn_Register", "wait 0.3");
         Assert.True(Shown("Success_Login"));
         Assert.Equal("注册成功", Text("Tips/Success_Login/Text"));
@@ -229,7 +232,8 @@ public class MainSceneTests
         try
         {
             Harness.Start();
-            var log = Harness.Do("wait 0.1", "toggle Toggle_Off on", "click SureBtn", "wait 0.2");
+            Assert.Contains("{\"result\":\"ok\"", Harness.Do("wait 0.1", "click SureBtn", "wait 0.2"));
+            var log = Harness.Do("toggle Toggle_Off on", "click SureBtn", "wait 0.2");
             Assert.Contains("[www] POST http://scan-service.example:8080/AR/SK101R/changestate -> 200", log);
             Harness.Start();
             Harness.Do("wait 0.1");

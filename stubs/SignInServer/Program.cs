@@ -11,7 +11,7 @@ namespace SignInServer
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
             var app = builder.Build();
             var accounts = new Dictionary<string, string>(); // account -> password
-            var codes = new Dictionary<string, string>();    // account -> code sent (sendmail/sendmobile)
+            var codes = new Dictionary<string, string>();    // account or number -> the code last sent to it, printed as the mail or SMS, never answered
             string scan = "on";
 
             void On(Func<Func<string, string>, object> answer, params string[] paths)
@@ -25,7 +25,7 @@ namespace SignInServer
                     });
                 }
             }
-            static object Ok(string data = "") => new { result = "ok", msg = "ok", data };
+            static object Ok() => new { result = "ok", msg = "ok", data = "" };
             static object Fail(string why) => new { result = "fail", msg = why, data = why };
             static string NewCode() => Random.Shared.Next(0, 1000000).ToString("D6");
 
@@ -50,7 +50,10 @@ namespace SignInServer
                     return Fail("nullValue");
                 if (accounts.ContainsKey(n))
                     return Fail("exists");
+                if (f("doType") == "1" && (!codes.TryGetValue(n, out var c) || c != f("scode")))
+                    return Fail("codeerror");
                 accounts[n] = k;
+                codes.Remove(n);
                 return Ok();
             }, "/AR/SK101R/register", "/SK101R/card/register");
             On(f =>
@@ -58,9 +61,8 @@ namespace SignInServer
                 var m = f("mobile");
                 if (m == "")
                     return Fail("nullValue");
-                var code = NewCode();
-                Console.WriteLine("[sms] " + code + " -> " + m);
-                return Ok(code);
+                Console.WriteLine("[sms] " + (codes[m] = NewCode()) + " -> " + m);
+                return Ok();
             }, "/SK101R/card/getphonecode");
             On(f =>
             {
@@ -86,7 +88,7 @@ namespace SignInServer
                 if (!accounts.ContainsKey(n))
                     return Fail("notexists");
                 Console.WriteLine((n.Contains('@') ? "[mail] " : "[sms] ") + (codes[n] = NewCode()) + " -> " + n);
-                return Ok(codes[n]);
+                return Ok();
             }, "/AR/SK101R/sendmail", "/AR/SK101R/sendmobile");
             On(f =>
             {

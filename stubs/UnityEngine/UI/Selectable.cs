@@ -222,14 +222,21 @@ namespace UnityEngine.UI
         public int value
         {
             get { return m_Value; }
-            set
+            set { Set(value, true); }
+        }
+
+        public void SetValueWithoutNotify(int input) => Set(input, false);
+
+        private void Set(int input, bool notify)
+        {
+            if (input == m_Value || m_Options.Count == 0)
             {
-                if (value == m_Value || m_Options.Count == 0)
-                {
-                    return;
-                }
-                m_Value = Math.Clamp(value, 0, m_Options.Count - 1);
-                RefreshShownValue();
+                return;
+            }
+            m_Value = Math.Clamp(input, 0, m_Options.Count - 1);
+            RefreshShownValue();
+            if (notify)
+            {
                 onValueChanged.Invoke(m_Value);
             }
         }
