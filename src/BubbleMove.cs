@@ -32,7 +32,7 @@ public class BubbleMove : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
-        float t_distemce = Vector2.Distance(transform.position, LionGamManager.Instacne.lion_Mouth.position);
+        float t_distemce = Vector2.Distance(transform.position, LionGamManager.Instance.lion_Mouth.position);
         // Only items between 0.8 and 1.5 units from lion_Mouth are eaten, once: the fall stops and
         // the item moves into the mouth. An item closer than 0.8 is ignored.
         if (!isEaten && t_distemce > 0.8f && t_distemce < 1.5)
@@ -40,28 +40,28 @@ public class BubbleMove : MonoBehaviour {
             isEaten = true;
             DOTween.Kill(transform, false);
 
-            LionGamManager.Instacne.m_Lion.GetChild(0).GetComponent<Animator>().Play("eat");
+            LionGamManager.Instance.m_Lion.GetChild(0).GetComponent<Animator>().Play("eat");
 
             // The kind is decided by exact GameObject name. Only food_03 and food_04 raise the
             // score. food_01 and food_02 only play an effect and disappear.
             if (this.gameObject.name == "bomb")
             {
-                LionGamManager.Instacne.EffectBomb.Play();
-                LionGamManager.Instacne._StopMove(2);
-                transform.DOMove(LionGamManager.Instacne.lion_Mouth.position, 0.1f).OnComplete(() =>
+                LionGamManager.Instance.EffectBomb.Play();
+                LionGamManager.Instance._StopMove(2);
+                transform.DOMove(LionGamManager.Instance.lion_Mouth.position, 0.1f).OnComplete(() =>
                 {
-                    LionGamManager.Instacne.Bomb_Lion();
+                    LionGamManager.Instance.Bomb_Lion();
                     DestroyImmediate(this.gameObject);
                 });
 
             }
             else if (this.gameObject.name == "food_03" || this.gameObject.name == "food_04")
             {
-                LionGamManager.Instacne.effectMeat.Play();
-                transform.DOMove(LionGamManager.Instacne.lion_Mouth.position, 0.15f).OnComplete(() =>
+                LionGamManager.Instance.effectMeat.Play();
+                transform.DOMove(LionGamManager.Instance.lion_Mouth.position, 0.15f).OnComplete(() =>
                 {
-                    LionGamManager.Instacne.score += 1;
-                    LionGamManager.Instacne.m_Score.text = LionGamManager.Instacne.score + "";
+                    LionGamManager.Instance.score += 1;
+                    LionGamManager.Instance.m_Score.text = LionGamManager.Instance.score + "";
                     DestroyImmediate(this.gameObject);
                 });
 
@@ -69,8 +69,8 @@ public class BubbleMove : MonoBehaviour {
             }
             else if (this.gameObject.name == "food_01" || this.gameObject.name == "food_02")
             {
-                LionGamManager.Instacne.effectVegetables.Play();
-                transform.DOMove(LionGamManager.Instacne.lion_Mouth.position, 0.15f).OnComplete(() =>
+                LionGamManager.Instance.effectVegetables.Play();
+                transform.DOMove(LionGamManager.Instance.lion_Mouth.position, 0.15f).OnComplete(() =>
                 {
                     DestroyImmediate(this.gameObject);
 
@@ -80,7 +80,7 @@ public class BubbleMove : MonoBehaviour {
 
         }
         // Every item removes itself once the countdown equals 0.
-        if (LionGamManager.Instacne.downTime == 0)
+        if (LionGamManager.Instance.downTime == 0)
         {
             DestroyImmediate(this.gameObject);
         }

@@ -47,13 +47,13 @@ public class ElephantGame : MonoBehaviour
         // Hidden until the countdown scales it up; the start sequence scales it 0 to 1 and back
         // for each digit.
         timeImage.transform.localScale = Vector3.zero;
-        EventTriggerListener.Get(m_LeftBtn).onDown = __ClikBtnLeftDown;
-        EventTriggerListener.Get(m_RightBtn).onDown = __ClikBtnRightDown;
-        EventTriggerListener.Get(m_LeftBtn).onUp = __ClikBtnLeftUp;
-        EventTriggerListener.Get(m_RightBtn).onUp = __ClikBtnRightUp;
-        EventTriggerListener.Get(startPlayBtn).onUp = __ClikstartPlayBtn;
-        EventTriggerListener.Get(Btn_Back).onClick = __ClikBtn_Back;
-        EventTriggerListener.Get(Btn_Back2).onClick = __ClikBtn_Back;
+        EventTriggerListener.Get(m_LeftBtn).onDown = __ClickBtnLeftDown;
+        EventTriggerListener.Get(m_RightBtn).onDown = __ClickBtnRightDown;
+        EventTriggerListener.Get(m_LeftBtn).onUp = __ClickBtnLeftUp;
+        EventTriggerListener.Get(m_RightBtn).onUp = __ClickBtnRightUp;
+        EventTriggerListener.Get(startPlayBtn).onUp = __ClickstartPlayBtn;
+        EventTriggerListener.Get(Btn_Back).onClick = __ClickBtn_Back;
+        EventTriggerListener.Get(Btn_Back2).onClick = __ClickBtn_Back;
         EventTriggerListener.Get(m_InstroduceBtn).onClick = _InstroduceBtn;
         elepAnitor = elephant.GetComponent<Animator>();
         elephantStartPos = elephant.localPosition;
@@ -76,7 +76,7 @@ public class ElephantGame : MonoBehaviour
         {
             // Called from Awake, so the tweens and the fail panel it touches must already be
             // assigned in the scene.
-            __ClikstartPlayBtn(gameObject);
+            __ClickstartPlayBtn(gameObject);
             m_LeftBtn.SetActive(true);
             m_RightBtn.SetActive(true);
             m_InstroduceBtn.SetActive(false);
@@ -104,10 +104,10 @@ public class ElephantGame : MonoBehaviour
         go.SetActive(false);
         // Passes this object, not the button, so the button hidden above is not the one sent on as
         // the argument.
-        __ClikstartPlayBtn(gameObject);
+        __ClickstartPlayBtn(gameObject);
     }
 
-    void __ClikBtn_Back(GameObject o)
+    void __ClickBtn_Back(GameObject o)
     {
         AsyncLoad.AsyncLoading("ARScene");
     }
@@ -116,7 +116,7 @@ public class ElephantGame : MonoBehaviour
     /// Also the retry path: it resets the timer, the rig and the elephant, then plays four sprites from dowmTime
     /// (at least four entries needed) before unfreezing play, about 4 seconds in all.
     /// </summary>
-    void __ClikstartPlayBtn(GameObject go)
+    void __ClickstartPlayBtn(GameObject go)
     {
 
         FailPanel.SetActive(false);
@@ -311,12 +311,12 @@ public class ElephantGame : MonoBehaviour
         }
     }
 
-    void __ClikBtnLeftDown(GameObject o)
+    void __ClickBtnLeftDown(GameObject o)
     {
         isPointDown_LeftBtn = true;
         isFreeMove = false;
     }
-    void __ClikBtnRightDown(GameObject o)
+    void __ClickBtnRightDown(GameObject o)
     {
         isPointDown_RightBtn = true;
         isFreeMove = false;
@@ -324,7 +324,7 @@ public class ElephantGame : MonoBehaviour
     /// <summary>
     /// Letting go of either arrow resumes the free walk in a newly drawn random direction.
     /// </summary>
-    void __ClikBtnLeftUp(GameObject o)
+    void __ClickBtnLeftUp(GameObject o)
     {
         isPointDown_LeftBtn = false;
         isFreeMove = true;
@@ -338,7 +338,7 @@ public class ElephantGame : MonoBehaviour
         }
 
     }
-    void __ClikBtnRightUp(GameObject o)
+    void __ClickBtnRightUp(GameObject o)
     {
         isPointDown_RightBtn = false;
         isFreeMove = true;

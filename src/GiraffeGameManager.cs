@@ -29,7 +29,7 @@ public class GiraffeGameManager : MonoBehaviour
     public RectTransform tower, Giraffe;
     int count;
     private static GiraffeGameManager _Instance;
-    public static GiraffeGameManager Instacne
+    public static GiraffeGameManager Instance
     {
         get
         {
@@ -66,14 +66,14 @@ public class GiraffeGameManager : MonoBehaviour
 
 
         Btn_50.transform.parent.gameObject.SetActive(true);
-        EventTriggerListener.Get(Btn_Back).onClick = __ClikBtn_Back;
+        EventTriggerListener.Get(Btn_Back).onClick = __ClickBtn_Back;
         EventTriggerListener.Get(BtnCloseChoiceLevel).onClick = __BtnCloseChoiceLevel;
-        EventTriggerListener.Get(Btn_50).onClick = __ClikChoiceTarget;
-        EventTriggerListener.Get(Btn_100).onClick = __ClikChoiceTarget;
-        EventTriggerListener.Get(Btn_Other).onClick = __ClikChoiceTarget;
+        EventTriggerListener.Get(Btn_50).onClick = __ClickChoiceTarget;
+        EventTriggerListener.Get(Btn_100).onClick = __ClickChoiceTarget;
+        EventTriggerListener.Get(Btn_Other).onClick = __ClickChoiceTarget;
 
-        EventTriggerListener.Get(Btn_Back2).onClick = __ClikBtn_Back;
-        EventTriggerListener.Get(Btn_ReStart).onClick = __ClikBtn_ReStart;
+        EventTriggerListener.Get(Btn_Back2).onClick = __ClickBtn_Back;
+        EventTriggerListener.Get(Btn_ReStart).onClick = __ClickBtn_ReStart;
 
 
         if (PlayerPrefs.GetInt("music_Open") == 0)
@@ -94,14 +94,14 @@ public class GiraffeGameManager : MonoBehaviour
         Btn_ReStart.transform.parent.gameObject.SetActive(true);
     }
 
-    void __ClikBtn_ReStart(GameObject go)
+    void __ClickBtn_ReStart(GameObject go)
     {
         Btn_ReStart.transform.parent.gameObject.SetActive(false);
         Btn_50.transform.parent.gameObject.SetActive(true);
     }
 
 
-    void __ClikChoiceTarget(GameObject go)
+    void __ClickChoiceTarget(GameObject go)
     {
         if (go.name == "50Btn")
         {
@@ -127,7 +127,7 @@ public class GiraffeGameManager : MonoBehaviour
 
         isOpenUI = false;
 
-        Instacne.ps.transform.localPosition = new Vector3(Instacne.ps.transform.localPosition.x, -0.00724944f, -0.0146f);
+        Instance.ps.transform.localPosition = new Vector3(Instance.ps.transform.localPosition.x, -0.00724944f, -0.0146f);
 
 
 
@@ -238,7 +238,7 @@ public class GiraffeGameManager : MonoBehaviour
 
     }
 
-    void __ClikBtn_Back(GameObject o)
+    void __ClickBtn_Back(GameObject o)
     {
         Screen.orientation = ScreenOrientation.LandscapeLeft;
         AsyncLoad.AsyncLoading("ARScene");

@@ -29,7 +29,7 @@ public class LionGamManager : MonoBehaviour
 
     public AudioSource BGMusicAudioSource;//背景音乐
     private static LionGamManager _instance;
-    public static LionGamManager Instacne
+    public static LionGamManager Instance
     {
         get
         {
@@ -48,13 +48,13 @@ public class LionGamManager : MonoBehaviour
         canMove = true;
         // Keeps up to six pieces of food alive at once, adding one each second while time remains.
         StartCoroutine(CreateFood(1f));
-        EventTriggerListener.Get(m_LeftBtn).onDown = __ClikBtnLeftDown;
-        EventTriggerListener.Get(m_RightBtn).onDown = __ClikBtnRightDown;
-        EventTriggerListener.Get(m_LeftBtn).onUp = __ClikBtnLeftUp;
-        EventTriggerListener.Get(m_RightBtn).onUp = __ClikBtnRightUp;
-        EventTriggerListener.Get(Btn_Back).onClick = __ClikBtn_Back;
-        EventTriggerListener.Get(Btn_Back2).onClick = __ClikBtn_Back;
-        EventTriggerListener.Get(Btn_ReStart).onClick = __ClikBtn_ReStart;
+        EventTriggerListener.Get(m_LeftBtn).onDown = __ClickBtnLeftDown;
+        EventTriggerListener.Get(m_RightBtn).onDown = __ClickBtnRightDown;
+        EventTriggerListener.Get(m_LeftBtn).onUp = __ClickBtnLeftUp;
+        EventTriggerListener.Get(m_RightBtn).onUp = __ClickBtnRightUp;
+        EventTriggerListener.Get(Btn_Back).onClick = __ClickBtn_Back;
+        EventTriggerListener.Get(Btn_Back2).onClick = __ClickBtn_Back;
+        EventTriggerListener.Get(Btn_ReStart).onClick = __ClickBtn_ReStart;
 
         if (SystemInfo.supportsGyroscope)
         {
@@ -120,12 +120,12 @@ public class LionGamManager : MonoBehaviour
         }
     }
 
-    void __ClikBtn_Back(GameObject o)
+    void __ClickBtn_Back(GameObject o)
     {
         AsyncLoad.AsyncLoading("ARScene");
     }
 
-    void __ClikBtn_ReStart(GameObject o)
+    void __ClickBtn_ReStart(GameObject o)
     {
         score = 0;
         m_Score.text = 0 + "";
@@ -137,7 +137,7 @@ public class LionGamManager : MonoBehaviour
         FailPanel.transform.GetChild(0).DOScale(Vector2.zero, 0.3f);
     }
 
-    void __ClikBtnLeftDown(GameObject o)
+    void __ClickBtnLeftDown(GameObject o)
     {
 
         if (canMove)
@@ -145,19 +145,19 @@ public class LionGamManager : MonoBehaviour
             isPointDown_LeftBtn = true;
         }
     }
-    void __ClikBtnRightDown(GameObject o)
+    void __ClickBtnRightDown(GameObject o)
     {
         if (canMove)
         {
             isPointDown_RightBtn = true;
         }
     }
-    void __ClikBtnLeftUp(GameObject o)
+    void __ClickBtnLeftUp(GameObject o)
     {
         isPointDown_LeftBtn = false;
 
     }
-    void __ClikBtnRightUp(GameObject o)
+    void __ClickBtnRightUp(GameObject o)
     {
         isPointDown_RightBtn = false;
 

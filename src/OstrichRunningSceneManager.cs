@@ -102,9 +102,9 @@ public class OstrichRunningSceneManager : MonoBehaviour
         Speed = 0.8f;
         mTransform = runner.parent;
 
-        m_LeftBtn.onClick.AddListener(__ClikBtnLeft);
-        m_RightBtn.onClick.AddListener(__ClikBtnRight);
-        m_JumpBtn.onClick.AddListener(__ClikBtnJump);
+        m_LeftBtn.onClick.AddListener(__ClickBtnLeft);
+        m_RightBtn.onClick.AddListener(__ClickBtnRight);
+        m_JumpBtn.onClick.AddListener(__ClickBtnJump);
         EventTriggerListener.Get(m_Btn_Back).onClick = __ClickBtnBack;
         EventTriggerListener.Get(m_FailBtn_Back).onClick = __ClickBtnBack;
         EventTriggerListener.Get(m_Btn_ReStart).onClick = __ClickBtn_ReStart;
@@ -150,7 +150,7 @@ public class OstrichRunningSceneManager : MonoBehaviour
     /// <summary>
     /// 左移按钮
     /// </summary>
-    private void __ClikBtnLeft()
+    private void __ClickBtnLeft()
     {
         mClickAudioSource.Play();
         // The click sound plays before the guard, so a press at the edge lane or after game over
@@ -166,7 +166,7 @@ public class OstrichRunningSceneManager : MonoBehaviour
     /// <summary>
     /// 右移按钮
     /// </summary>
-    private void __ClikBtnRight()
+    private void __ClickBtnRight()
     {
         mClickAudioSource.Play();
         if (gameOver ||whichRoad >= 4)
@@ -178,7 +178,7 @@ public class OstrichRunningSceneManager : MonoBehaviour
     /// <summary>
     /// 跳跃按钮 
     /// </summary>
-    private void __ClikBtnJump()
+    private void __ClickBtnJump()
     {
         mClickAudioSource.Play();
         if (gameOver)

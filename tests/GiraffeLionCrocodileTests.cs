@@ -8,8 +8,8 @@ using static Harness;
 
 public class GiraffeLionCrocodileTests
 {
-    static GiraffeGameManager G => GiraffeGameManager.Instacne;
-    static LionGamManager L => LionGamManager.Instacne;
+    static GiraffeGameManager G => GiraffeGameManager.Instance;
+    static LionGamManager L => LionGamManager.Instance;
     static QuizzesPanel Q => QuizzesPanel._INSTANCE;
     static float X(Transform t) => t.localPosition.x;
     static Transform LastBlock => G.parent.GetChild(G.parent.childCount - 1);
