@@ -8,7 +8,7 @@ public class AsyncLoad : MonoBehaviour {
     public Image sl;
     public GameObject dark3;
     public Scrollbar scbar;
-    private static string nextSence = "MainScene";
+    private static string nextScene = "MainScene";
     public static bool istrue;
     static AsyncLoad Instances;
     public static AsyncLoad instances {
@@ -27,12 +27,12 @@ public class AsyncLoad : MonoBehaviour {
     /// reads it.
     /// </summary>
     public static void AsyncLoading(string sceneName) {
-        nextSence = sceneName;
+        nextScene = sceneName;
         SceneManager.LoadScene("Loading");
     }
     IEnumerator Load() {
-        float progaressValue = 0;
-        AsyncOperation ao = SceneManager.LoadSceneAsync(nextSence);
+        float progressValue = 0;
+        AsyncOperation ao = SceneManager.LoadSceneAsync(nextScene);
         // While activation is held, the reported progress stops at 0.9, which is why the loop
         // exits there.
         ao.allowSceneActivation = false;
@@ -41,25 +41,25 @@ public class AsyncLoad : MonoBehaviour {
                 break;
             }
             // The bar advances 0.02 per frame up to 0.9, regardless of the real loading progress.
-            if (progaressValue < 0.9f) {              
-                progaressValue += 0.02f;
+            if (progressValue < 0.9f) {              
+                progressValue += 0.02f;
                 yield return new WaitForEndOfFrame();
-                sl.fillAmount = progaressValue;
-                scbar.value = progaressValue;
+                sl.fillAmount = progressValue;
+                scbar.value = progressValue;
             } else {
                 yield return null;
             }
         }
         // This fills the remaining bar in steps of 0.02, about five frames from 0.9, and shows
         // dark3 near the end.
-        while (progaressValue < 0.998) {
-            progaressValue += 0.02f;
-            if (progaressValue > 0.97) {
+        while (progressValue < 0.998) {
+            progressValue += 0.02f;
+            if (progressValue > 0.97) {
                 dark3.SetActive(true);
             }
             yield return new WaitForEndOfFrame();
-            sl.fillAmount = progaressValue;
-            scbar.value = progaressValue;
+            sl.fillAmount = progressValue;
+            scbar.value = progressValue;
         }
         ao.allowSceneActivation = true;
     }

@@ -32,10 +32,10 @@ public class BubbleMove : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
-        float t_distemce = Vector2.Distance(transform.position, LionGamManager.Instance.lion_Mouth.position);
+        float t_distance = Vector2.Distance(transform.position, LionGamManager.Instance.lion_Mouth.position);
         // Only items between 0.8 and 1.5 units from lion_Mouth are eaten, once: the fall stops and
         // the item moves into the mouth. An item closer than 0.8 is ignored.
-        if (!isEaten && t_distemce > 0.8f && t_distemce < 1.5)
+        if (!isEaten && t_distance > 0.8f && t_distance < 1.5)
         {
             isEaten = true;
             DOTween.Kill(transform, false);

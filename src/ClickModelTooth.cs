@@ -56,7 +56,7 @@ public class ClickModelTooth : MonoBehaviour
                 // check above then blocks further world taps while it is shown.
                 QuizzesPanel._INSTANCE.bottomUI.DOAnchorPosY(140, 0.5f, false).SetEase(Ease.OutElastic);
                 QuizzesPanel._INSTANCE.bottomUI.parent.GetComponent<UnityEngine.UI.Image>().raycastTarget = true;
-                QuizzesPanel._INSTANCE.NexQuestion();
+                QuizzesPanel._INSTANCE.NextQuestion();
             }
         }
 

@@ -63,7 +63,7 @@ public class DataElementHolder : ScriptableObject
     {
         get
         {
-            // Until readAsset or ReadAssetExecl has run, this returns a fresh holder with no
+            // Until readAsset or ReadAssetExcel has run, this returns a fresh holder with no
             // loaded data.
             if (instances == null)
             {
@@ -79,7 +79,7 @@ public class DataElementHolder : ScriptableObject
         Object asset = Resources.Load<Object>("GameData/" + name);
         instances = (DataElementHolder)asset;
     }
-    public void ReadAssetExecl(Object asset)
+    public void ReadAssetExcel(Object asset)
     {
         // Replaces the shared instance with an asset the caller already has. A non-holder asset
         // throws on the cast.

@@ -15,10 +15,10 @@ public class DinosaursManger
         dinosaursDic = new Dictionary<string, Dinosaurs>();
     }
 
-    public void Fill(string filedName)
+    public void Fill(string fileName)
     {
         DB dinosaursDB = new DB();
-        dinosaursDB.Fill(filedName);
+        dinosaursDB.Fill(fileName);
 
         foreach (DB_Row item in dinosaursDB.DBData)
         {

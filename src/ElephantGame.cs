@@ -11,7 +11,7 @@ public class ElephantGame : MonoBehaviour
 {
     //大象游戏
     public Transform elephant;
-    private Animator elepAnitor;
+    private Animator elephantAnimator;
 
     public GameObject Btn_Back, Btn_Back2;
     public GameObject m_LeftBtn, m_RightBtn;//左右游动按钮
@@ -54,8 +54,8 @@ public class ElephantGame : MonoBehaviour
         EventTriggerListener.Get(startPlayBtn).onUp = __ClickstartPlayBtn;
         EventTriggerListener.Get(Btn_Back).onClick = __ClickBtn_Back;
         EventTriggerListener.Get(Btn_Back2).onClick = __ClickBtn_Back;
-        EventTriggerListener.Get(m_InstroduceBtn).onClick = _InstroduceBtn;
-        elepAnitor = elephant.GetComponent<Animator>();
+        EventTriggerListener.Get(m_InstroduceBtn).onClick = _IntroduceBtn;
+        elephantAnimator = elephant.GetComponent<Animator>();
         elephantStartPos = elephant.localPosition;
 
 
@@ -99,7 +99,7 @@ public class ElephantGame : MonoBehaviour
         }
     }
 
-    void _InstroduceBtn(GameObject go)
+    void _IntroduceBtn(GameObject go)
     {
         go.SetActive(false);
         // Passes this object, not the button, so the button hidden above is not the one sent on as
@@ -164,7 +164,7 @@ public class ElephantGame : MonoBehaviour
         });
     }
 
-    IEnumerator __DowmTime()
+    IEnumerator __DownTime()
     {
         timeImage.sprite = dowmTime[0];
         yield return new WaitForSeconds(1f);
@@ -190,13 +190,13 @@ public class ElephantGame : MonoBehaviour
         }
         else
         {
-            GroyUpadte();
+            GyroUpdate();
 
         }
 
     }
 
-    void GroyUpadte()
+    void GyroUpdate()
     {
 
         Vector3 m_SpeedAcceleration = go.userAcceleration;
@@ -225,12 +225,12 @@ public class ElephantGame : MonoBehaviour
             if (isForward)
             {
                 elephant.Translate(Vector3.forward / 300);
-                elepAnitor.CrossFade("forward", 0.01f);
+                elephantAnimator.CrossFade("forward", 0.01f);
             }
             else
             {
                 elephant.Translate(Vector3.back / 300);
-                elepAnitor.CrossFade("back", 0.01f);
+                elephantAnimator.CrossFade("back", 0.01f);
             }
         }
 
@@ -241,7 +241,7 @@ public class ElephantGame : MonoBehaviour
             transform.Translate(Vector3.forward / 50 * Input.acceleration.x);
             isFreeMove = false;
             hadGetRandom = false;
-            elepAnitor.CrossFade("back", 0.01f);
+            elephantAnimator.CrossFade("back", 0.01f);
         }
 
         if (Input.acceleration.x > 0.1f)
@@ -249,7 +249,7 @@ public class ElephantGame : MonoBehaviour
             isFreeMove = false;
             hadGetRandom = false;
             transform.Translate(Vector3.forward / 50 * Input.acceleration.x);
-            elepAnitor.CrossFade("forward", 0.01f);
+            elephantAnimator.CrossFade("forward", 0.01f);
         }
 
     }
@@ -261,12 +261,12 @@ public class ElephantGame : MonoBehaviour
             if (isForward)
             {
                 elephant.Translate(Vector3.forward / 300);
-                elepAnitor.CrossFade("forward", 0.01f);
+                elephantAnimator.CrossFade("forward", 0.01f);
             }
             else
             {
                 elephant.Translate(Vector3.back / 300);
-                elepAnitor.CrossFade("back", 0.01f);
+                elephantAnimator.CrossFade("back", 0.01f);
             }
         }
 
@@ -277,7 +277,7 @@ public class ElephantGame : MonoBehaviour
             if (elephant.localPosition.z > 0)
             {
                 elephant.Translate(Vector3.back / 300);
-                elepAnitor.CrossFade("back", 0.01f);
+                elephantAnimator.CrossFade("back", 0.01f);
             }
         }
         if (isPointDown_RightBtn)
@@ -285,7 +285,7 @@ public class ElephantGame : MonoBehaviour
             if (elephant.localPosition.z < 0.4)
             {
                 elephant.Translate(Vector3.forward / 300);
-                elepAnitor.CrossFade("forward", 0.01f);
+                elephantAnimator.CrossFade("forward", 0.01f);
             }
         }
     }
@@ -299,14 +299,14 @@ public class ElephantGame : MonoBehaviour
         if (game.collider.name == "left")
         {
             isStop = true;
-            elepAnitor.CrossFade("backDown", 0.01f);
+            elephantAnimator.CrossFade("backDown", 0.01f);
             FailPanel.SetActive(true);
         }
 
         if (game.collider.name == "right")
         {
             isStop = true;
-            elepAnitor.CrossFade("forwardDown", 0.01f);
+            elephantAnimator.CrossFade("forwardDown", 0.01f);
             FailPanel.SetActive(true);
         }
     }

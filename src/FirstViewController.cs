@@ -9,7 +9,7 @@ public class FirstViewController : MonoBehaviour {
     public float distance;//相机与原点的距离
     float sensitivityX = 8F;
     float sensitivityY = 8F;
-    float fileCView;    //相机视野
+    float fieldOfView;    //相机视野
     float minimumY = -60F;
     float maximumY = 60F;
     float RspeedX = 10f;
@@ -18,7 +18,7 @@ public class FirstViewController : MonoBehaviour {
     public Transform target;//目标
                                 
     void Start() {
-        fileCView = Camera.main.fieldOfView;
+        fieldOfView = Camera.main.fieldOfView;
     }
     void Update() {
         CameraRotate();
@@ -56,20 +56,20 @@ public class FirstViewController : MonoBehaviour {
     /// </summary>
     void BigORSmall(float Size) {
         if (Size > 0) {
-            if (fileCView > 65) return;
-            fileCView = fileCView + Size;
-            if (fileCView > 65) {
-                fileCView = 65f;
+            if (fieldOfView > 65) return;
+            fieldOfView = fieldOfView + Size;
+            if (fieldOfView > 65) {
+                fieldOfView = 65f;
             }
-            Camera.main.fieldOfView = fileCView;
+            Camera.main.fieldOfView = fieldOfView;
         }
         if (Size < 0) {
-            if (fileCView < 20) return;
-            fileCView = fileCView + Size;
-            if (fileCView < 20) {
-                fileCView = 20f;
+            if (fieldOfView < 20) return;
+            fieldOfView = fieldOfView + Size;
+            if (fieldOfView < 20) {
+                fieldOfView = 20f;
             }
-            Camera.main.fieldOfView = fileCView;
+            Camera.main.fieldOfView = fieldOfView;
         }
     }
     static float ClampAngle(float angle, float min, float max) {
@@ -81,7 +81,7 @@ public class FirstViewController : MonoBehaviour {
         }
         return Mathf.Clamp(angle, min, max);
     }
-    void RoteItSelf() {
+    void RotateItself() {
         //旋转自身
         if (Input.touchCount == 1) {
             float y_angle = transform.localEulerAngles.y + Input.GetTouch(0).deltaPosition.x * 2f;

@@ -57,7 +57,7 @@ public class ForgotPasswordPanel : MonoBehaviour
         //设置新密码按钮绑定事件
         EventTriggerListener.Get(BtnSubmit_ToSetNewPWD).onClick = BtnSetNewPWDClick;
 
-        EventTriggerListener.Get(Btn_Login).onClick = BtnBtn_LoginClick;
+        EventTriggerListener.Get(Btn_Login).onClick = Btn_LoginClick;
 
     }
 
@@ -77,15 +77,15 @@ public class ForgotPasswordPanel : MonoBehaviour
     {
         if (email.text.Contains("@"))
         {
-            StartCoroutine(ChekEmailAndSendCode());
+            StartCoroutine(CheckEmailAndSendCode());
         }
         else
         {
-            StartCoroutine(ChekMobilelAndSendCode());
+            StartCoroutine(CheckMobileAndSendCode());
         }
     }
     ///登录并保存登录状态
-    void BtnBtn_LoginClick(GameObject o)
+    void Btn_LoginClick(GameObject o)
     {
         PlayerPrefs.SetString("hadLogin", "yes");
         Transform Success_Login = Tips.transform.Find("Success_Login");
@@ -225,7 +225,7 @@ public class ForgotPasswordPanel : MonoBehaviour
     ///<summary>
     /// 查询Email是否已注册，如果已经注册则给邮箱发送验证码
     ///</summary>
-    IEnumerator ChekEmailAndSendCode()
+    IEnumerator CheckEmailAndSendCode()
     {
         WWWForm form = new WWWForm();
         form.AddField("mail", email.text);
@@ -299,7 +299,7 @@ public class ForgotPasswordPanel : MonoBehaviour
         }
     }
 
-    IEnumerator ChekMobilelAndSendCode()
+    IEnumerator CheckMobileAndSendCode()
     {
         WWWForm form = new WWWForm();
         form.AddField("mobile", email.text);

@@ -24,7 +24,7 @@ public class GiraffeGameManager : MonoBehaviour
     public Transform[] pre;
     public Transform preTopRoom;//顶层
     public Transform parent;
-    Transform curremtObj;
+    Transform currentObj;
     public Rigidbody floor;
     public RectTransform tower, Giraffe;
     int count;
@@ -53,7 +53,7 @@ public class GiraffeGameManager : MonoBehaviour
     public int m_Target = 50;
     bool isBegin = true;
     bool isInstant;//是否是生成
-    bool isMovingg = true;//手是否在右移动
+    bool isMoving = true;//手是否在右移动
     void Awake()
     {
         Screen.orientation = ScreenOrientation.Portrait;
@@ -153,7 +153,7 @@ public class GiraffeGameManager : MonoBehaviour
         {
 
             StartCoroutine(LandInstantiate(0));
-            isMovingg = true;
+            isMoving = true;
         }
 
 
@@ -221,16 +221,16 @@ public class GiraffeGameManager : MonoBehaviour
     public void StopMove()
     {
         // The guard blocks a second drop before the hand is restarted.
-        if (isMovingg)
+        if (isMoving)
         {
             isInstant = false;
 
             DOTween.Pause(hand);//停止移动
             hand.GetChild(0).GetComponent<Animator>().Play("opening");
-            isMovingg = false;
+            isMoving = false;
             // Turns gravity on and reparents the block to the tower so it falls free of the hand.
-            curremtObj.GetComponent<Rigidbody>().useGravity = true;//先给个物理运动
-            curremtObj.parent = parent;
+            currentObj.GetComponent<Rigidbody>().useGravity = true;//先给个物理运动
+            currentObj.parent = parent;
             // Disables the drop target until the next block spawns and turns it back on.
             hitModel.GetComponent<BoxCollider>().enabled = false;
         }
@@ -246,7 +246,7 @@ public class GiraffeGameManager : MonoBehaviour
     public void CoroutinePlayHand()
     {
         DOTween.Play(hand);
-        isMovingg = true;
+        isMoving = true;
     }
 
     IEnumerator LandInstantiate(float time)
@@ -278,7 +278,7 @@ public class GiraffeGameManager : MonoBehaviour
         obj.transform.localScale = Vector3.one;
         obj.transform.localPosition = new Vector3(0, -0.02f, 0);
         obj.transform.eulerAngles = new Vector3(-90, -90);
-        curremtObj = obj.transform;
+        currentObj = obj.transform;
         obj.name = "room" + count;
         hand.GetChild(0).GetComponent<Animator>().Play("grip"); ;
         count++;

@@ -20,10 +20,10 @@ public class Gyro : MonoBehaviour
 
     void FixedUpdate()
     {
-        GroyUpadte();
+        GyroUpdate();
     }
 
-    void GroyUpadte()
+    void GyroUpdate()
     {
 
         Vector3 m_SpeedAcceleration = go.userAcceleration;

@@ -167,10 +167,10 @@ public class LionGamManager : MonoBehaviour
     //被炸弹炸
     public void Bomb_Lion()
     {
-        StartCoroutine(ChangeMa());
+        StartCoroutine(ChangeMaterial());
     }
 
-    IEnumerator ChangeMa()
+    IEnumerator ChangeMaterial()
     {
         yield return new WaitForSeconds(0.2f);
 
@@ -203,13 +203,13 @@ public class LionGamManager : MonoBehaviour
         }
         else
         {
-            GroyUpadte();
+            GyroUpdate();
 
         }
 
     }
 
-    void GroyUpadte()
+    void GyroUpdate()
     {
         Vector3 m_SpeedAcceleration = go.userAcceleration;
         if (Input.acceleration.x < -0.1f)

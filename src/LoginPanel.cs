@@ -52,7 +52,7 @@ public class LoginPanel : MonoBehaviour
         EventTriggerListener.Get(mBtn_Back).onClick = Btn_BackClick;
 
         //忘记密码按钮监听
-        Btn_GorgotPassword.onClick.AddListener(delegate () { Btn_GorgotPasswordClick(Btn_GorgotPassword.gameObject); });
+        Btn_GorgotPassword.onClick.AddListener(delegate () { Btn_ForgotPasswordClick(Btn_GorgotPassword.gameObject); });
 
         if (PlayerPrefs.GetString("hadLogin") == "yes")
         {
@@ -85,7 +85,7 @@ public class LoginPanel : MonoBehaviour
         StartCoroutine(OnClick());
     }
     ///忘记密码按钮点击事件
-    void Btn_GorgotPasswordClick(GameObject o)
+    void Btn_ForgotPasswordClick(GameObject o)
     {
         mLoginPanel.SetActive(false);
         ForgortPwdPanel.SetActive(true);

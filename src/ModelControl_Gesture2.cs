@@ -2,7 +2,7 @@ using UnityEngine;
 public class ModelControl_Gesture2 : MonoBehaviour
 {
     Camera ShowCamera;
-    float fileCView;
+    float fieldOfView;
     float s = 1f;
     // Use this for initialization
     void Start()
@@ -10,7 +10,7 @@ public class ModelControl_Gesture2 : MonoBehaviour
 
         ShowCamera = transform.GetComponentInParent<Camera>();
         ShowCamera.fieldOfView = 60;
-        fileCView = ShowCamera.fieldOfView;
+        fieldOfView = ShowCamera.fieldOfView;
     }
 
     // Update is called once per frame
@@ -35,33 +35,33 @@ public class ModelControl_Gesture2 : MonoBehaviour
             float value2 = deltaMove.y * (-1); //实现手机和放大镜滑动上下相反
             if (value2 > 0)
             {
-                if (fileCView > 115)
+                if (fieldOfView > 115)
                 {
 
                     return;
                 }
-                fileCView += value2;
-                if (fileCView > 115)
+                fieldOfView += value2;
+                if (fieldOfView > 115)
                 {
 
                     return;
                 }
-                ShowCamera.fieldOfView = fileCView; 
+                ShowCamera.fieldOfView = fieldOfView; 
             }
             if (value2 < 0)
             {
-                if (fileCView < 40)
+                if (fieldOfView < 40)
                 {
 
                     return;
                 }
-                fileCView += value2;  //上下滑动比例换算 类似于手机单击图片出现放大缩小图片区域元素，此处比例调整为动态的，取值范围为【40-115】
-                if (fileCView < 40)
+                fieldOfView += value2;  //上下滑动比例换算 类似于手机单击图片出现放大缩小图片区域元素，此处比例调整为动态的，取值范围为【40-115】
+                if (fieldOfView < 40)
                 {
 
                     return;
                 }
-                ShowCamera.fieldOfView = fileCView;  //上下滑动调整摄像头距离里目标物体远近变化量调整，实现观察物体变小和变大
+                ShowCamera.fieldOfView = fieldOfView;  //上下滑动调整摄像头距离里目标物体远近变化量调整，实现观察物体变小和变大
             }
         }
     }

@@ -84,13 +84,13 @@ public class OstrichRunningSceneManager : MonoBehaviour
         // the rest are random letters.
         for (int j = 0; j < 8; j++)
         {
-            ziMuPre = AlphabetNunToChar();
+            ziMuPre = AlphabetNumToChar();
             ZIMuInstantiate(ziMuPre, BackgroundPrefab[1], j);
         }
 
         // The target letter is chosen after the loop. Index 9 then places one copy of it on the
         // floor, so at least one collectible target exists.
-        ziMuPre = AlphabetNunToChar();
+        ziMuPre = AlphabetNumToChar();
         randomA_Text.text = ziMuPre;
         ZIMuInstantiate_UI(randomA_Text.text, randomA_Text.transform);
         ZIMuInstantiate(ziMuPre, BackgroundPrefab[1], 9);
@@ -213,7 +213,7 @@ public class OstrichRunningSceneManager : MonoBehaviour
         AsyncLoad.AsyncLoading("ARScene");
     }
 
-    private void DestoryObj(Transform objParent)
+    private void DestroyObj(Transform objParent)
     {
         for (int i = objParent.transform.childCount - 1; i >= 0; i--)
         {
@@ -258,7 +258,7 @@ public class OstrichRunningSceneManager : MonoBehaviour
     private void ZIMuInstantiate_UI(string _ziMuPre, Transform parent)
     {
         // Clears the previous letter model so only one target letter is shown under the text.
-        DestoryObj(parent);
+        DestroyObj(parent);
         GameObject prefab = Resources.Load<GameObject>("Games/letter/" + ziMuPre);
         GameObject go = Instantiate(prefab);
         go.transform.parent = parent;
@@ -297,7 +297,7 @@ public class OstrichRunningSceneManager : MonoBehaviour
         z = 1;
         for (int j = 0; j < 8; j++)
         {
-            ziMuPre = AlphabetNunToChar();
+            ziMuPre = AlphabetNumToChar();
             ZIMuInstantiate(ziMuPre, floor, j);
         }
 
@@ -315,7 +315,7 @@ public class OstrichRunningSceneManager : MonoBehaviour
             Debug.Log("碰到目标字母");
             score += 1;
             score_Text.text = score.ToString();
-            ziMuPre = AlphabetNunToChar();
+            ziMuPre = AlphabetNumToChar();
             randomA_Text.text = ziMuPre;
             ZIMuInstantiate_UI(randomA_Text.text, randomA_Text.transform);
             StartCoroutine(PlayEffect(AlphabetObj, m_Particl_Right));
@@ -393,16 +393,16 @@ public class OstrichRunningSceneManager : MonoBehaviour
         }
     }
 
-    private string AlphabetNunToChar()
+    private string AlphabetNumToChar()
     {
         // Picks a value from 65 to 90, because the upper bound of the int Range is exclusive. That
         // is an uppercase ASCII letter, so the range check below always passes.
         int Alphabet = Random.Range(65, 91);
         if (65 <= Alphabet && 90 >= Alphabet)
         {
-            ASCIIEncoding ascll = new ASCIIEncoding();
+            ASCIIEncoding ascii = new ASCIIEncoding();
             byte[] byteArray = new byte[] { (byte) Alphabet };
-            return ascll.GetString(byteArray);
+            return ascii.GetString(byteArray);
         }
 
         return "数字不在转换范围内";

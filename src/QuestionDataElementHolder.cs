@@ -120,7 +120,7 @@ public class QuestionDataElementHolder : ScriptableObject
         Object asset = Resources.Load<Object>(name);
         instances = (QuestionDataElementHolder)asset;
     }
-    public void ReadAssetExecl(Object asset)
+    public void ReadAssetExcel(Object asset)
     {
         // Throws on the cast if the asset is not a QuestionDataElementHolder.
         instances = (QuestionDataElementHolder)asset;

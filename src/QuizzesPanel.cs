@@ -195,7 +195,7 @@ public class QuizzesPanel : MonoBehaviour
     /// <summary>
     /// 开始下一个题目
     /// </summary>
-    public void NexQuestion()
+    public void NextQuestion()
     {
         StartCoroutine(CreateQuestion(1f));
     }
@@ -250,11 +250,11 @@ public class QuizzesPanel : MonoBehaviour
         allAnswer.Add(rightAnswer - Random.Range(1, 3));
         allAnswer.Add(rightAnswer + 0);
         allAnswer.Add(rightAnswer + Random.Range(1, 4));
-        int fist_i = Random.Range(0, 3);
-        ChangeText(A, allAnswer[fist_i] + string.Empty);
+        int first_i = Random.Range(0, 3);
+        ChangeText(A, allAnswer[first_i] + string.Empty);
         // Remove deletes the chosen value. The values are distinct, so the right entry is removed.
         // With 3 entries and then 2, each choice gets a unique value.
-        allAnswer.Remove(allAnswer[fist_i]);
+        allAnswer.Remove(allAnswer[first_i]);
         int two_i = Random.Range(0, 2);
         ChangeText(B, allAnswer[two_i] + string.Empty);
         allAnswer.Remove(allAnswer[two_i]);

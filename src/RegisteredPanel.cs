@@ -48,7 +48,7 @@ public class RegisteredPanel : MonoBehaviour {
         EventTriggerListener.Get(Btn_Back).onClick = Btn_BackClick;
         EventTriggerListener.Get(mBtn_Register).onClick = Btn_RegisterClick;
 
-        _controy.onValueChanged.AddListener(Btn_Select_Controy);
+        _controy.onValueChanged.AddListener(Btn_Select_Country);
 
         UpdateDropDownDataOption();
 
@@ -85,7 +85,7 @@ public class RegisteredPanel : MonoBehaviour {
     }
 
 
-    private void Btn_Select_Controy(int check)
+    private void Btn_Select_Country(int check)
     {
         if(check==0)
         {

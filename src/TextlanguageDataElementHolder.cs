@@ -66,7 +66,7 @@ public class TextlanguageDataElementHolder : ScriptableObject
         {
             if (instances == null)
             {
-                // Until readAsset or ReadAssetExecl has run, this returns a fresh holder with no
+                // Until readAsset or ReadAssetExcel has run, this returns a fresh holder with no
                 // text rows.
                 instances = new TextlanguageDataElementHolder();
             }
@@ -81,7 +81,7 @@ public class TextlanguageDataElementHolder : ScriptableObject
         Object asset = Resources.Load<Object>("GameData/" + name);
         instances = (TextlanguageDataElementHolder)asset;
     }
-    public void ReadAssetExecl(Object asset)
+    public void ReadAssetExcel(Object asset)
     {
         // Throws on the cast if the asset is of another type.
         instances = (TextlanguageDataElementHolder)asset;

@@ -103,9 +103,9 @@ public class regist_ByPhonePanel : MonoBehaviour {
             LoginFail("验证码错误");
             return;
         }
-        StartCoroutine(SinUp());
+        StartCoroutine(SignUp());
     }
-    IEnumerator SinUp()
+    IEnumerator SignUp()
     {
        
       

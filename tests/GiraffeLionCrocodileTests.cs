@@ -242,7 +242,7 @@ public class GiraffeLionCrocodileTests
         var ops = new HashSet<bool>();
         for (int i = 0; i < 20; i++)
         {
-            Q.NexQuestion();
+            Q.NextQuestion();
             Harness.Do("wait 1.6");
             int a = int.Parse(Q.firstElement.text), b = int.Parse(Q.twoElement.text);
             ops.Add(Q.suanFa[0].activeSelf);

@@ -63,7 +63,7 @@ namespace Vuforia
         private void OnTrackingFound()
         {
             // Clears the viewer copy under modelParent before the model is spawned on the target.
-            DestoryTargetModel(ARSceneManager._Instances.modelParent, 0.01f);
+            DestroyTargetModel(ARSceneManager._Instances.modelParent, 0.01f);
             // ARModelStatus is 1 while the model sits on the target and 2 after it moves to the
             // viewer.
             ARSceneManager._Instances.ARModelStatus = 1;
@@ -89,11 +89,11 @@ namespace Vuforia
                 ARSceneManager._Instances.ARModelStatus = 2;
                 ARSceneManager._Instances.OBjInstantiate("Camera_ShowModel", gameObject.name, ARSceneManager._Instances.modelParent.transform);
             }
-            DestoryTargetModel(gameObject, 0.01f);
+            DestroyTargetModel(gameObject, 0.01f);
             Debug.Log("Trackable " + mTrackableBehaviour.TrackableName + " lost");
         }
 
-        void DestoryTargetModel(GameObject objParent, float time)
+        void DestroyTargetModel(GameObject objParent, float time)
         {
             // Runs backwards because DestroyImmediate removes each child at once. A forward loop
             // would shift the indices and skip children.
