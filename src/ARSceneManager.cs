@@ -297,15 +297,15 @@ public class ARSceneManager : MonoBehaviour {
     /// <param name="assetName"></param>
     private void ResourceLoadAudios(string mLanguage,string assetName,AudioSource m_AudioSource)
     {
-        AudioClip mLisenceEffectAuido = Resources.Load<AudioClip>("AudioSources/" + mLanguage + "/" + assetName);
+        AudioClip mVoiceClip = Resources.Load<AudioClip>("AudioSources/" + mLanguage + "/" + assetName);
 
         // The voice file is found at "AudioSources/<language>/<assetName>". It plays as soon as it
         // is loaded, with background music paused for its length.
-        if (mLisenceEffectAuido != null)
+        if (mVoiceClip != null)
         {
-            AudioClip LisenceEffectAuido = Instantiate(mLisenceEffectAuido);
+            AudioClip voiceClip = Instantiate(mVoiceClip);
 
-            m_AudioSource.clip = LisenceEffectAuido;
+            m_AudioSource.clip = voiceClip;
 
             StartCoroutine(ControlBGMusicPlay(m_NativeAudioName.clip.length));
 

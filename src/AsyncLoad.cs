@@ -10,14 +10,14 @@ public class AsyncLoad : MonoBehaviour {
     public Scrollbar scbar;
     private static string nextScene = "MainScene";
     public static bool istrue;
-    static AsyncLoad Instances;
-    public static AsyncLoad instances {
+    static AsyncLoad instances;
+    public static AsyncLoad Instances {
         get {
-            return Instances;
+            return instances;
         }
     }
     void Awake() {
-        Instances = this;
+        instances = this;
     }
     void Start() {
         StartCoroutine(Load());

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 public class ClickModelAction : MonoBehaviour {
 
     Transform hitModel;
-    Animator animation;
+    Animator animator;
 
     public static Camera UIcamera;
     public static Camera aRCamera;
@@ -75,8 +75,8 @@ public class ClickModelAction : MonoBehaviour {
             hitModel = hitInfo.transform;
           
             // The hit object must carry an Animator, and that Animator must have an "Act" state.
-            animation = hitModel.GetComponent<Animator>();
-            animation.CrossFade("Act", 0.4f);
+            animator = hitModel.GetComponent<Animator>();
+            animator.CrossFade("Act", 0.4f);
         }
 
 

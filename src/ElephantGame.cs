@@ -29,8 +29,8 @@ public class ElephantGame : MonoBehaviour
     public GameObject FailPanel;
 
     #region   重力感应介入
-    bool gyinfo;
-    Gyroscope go;
+    bool supportsGyroscope;
+    Gyroscope gyro;
     #endregion
 
     public AudioSource BGMusicAudioSource;//背景音乐
@@ -64,10 +64,10 @@ public class ElephantGame : MonoBehaviour
         // instead.
         if (SystemInfo.supportsGyroscope)
         {
-            gyinfo = SystemInfo.supportsGyroscope;
-            go = Input.gyro;
+            supportsGyroscope = SystemInfo.supportsGyroscope;
+            gyro = Input.gyro;
             Input.gyro.updateInterval = 0.1f;
-            go.enabled = true;
+            gyro.enabled = true;
             m_LeftBtn.SetActive(false);
             m_RightBtn.SetActive(false);
             m_InstroduceBtn.SetActive(true);
@@ -199,7 +199,6 @@ public class ElephantGame : MonoBehaviour
     void GyroUpdate()
     {
 
-        Vector3 m_SpeedAcceleration = go.userAcceleration;
 
         // The dead band of ±0.1 on tilt counts as level: the elephant walks on its own, and a new
         // direction is drawn only once per level spell.
@@ -294,16 +293,16 @@ public class ElephantGame : MonoBehaviour
     /// The collider names "left" and "right" are the two ends of the beam; each plays the matching
     /// fall animation and freezes play.
     /// </summary>
-    void OnCollisionEnter(Collision game)
+    void OnCollisionEnter(Collision collision)
     {
-        if (game.collider.name == "left")
+        if (collision.collider.name == "left")
         {
             isStop = true;
             elephantAnimator.CrossFade("backDown", 0.01f);
             FailPanel.SetActive(true);
         }
 
-        if (game.collider.name == "right")
+        if (collision.collider.name == "right")
         {
             isStop = true;
             elephantAnimator.CrossFade("forwardDown", 0.01f);

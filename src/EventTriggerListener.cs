@@ -32,24 +32,24 @@ public class EventTriggerListener : MonoBehaviour, IPointerClickHandler, IPointe
         transform.DOPunchScale(new Vector3(0.4f, 0.4f, 0.4f), .1f, 10, 1).OnComplete(() => { if (onClick != null) onClick(gameObject); });
         // One object named "ClickAudioSource" is found by name and reused by every button. The
         // first click creates it.
-        GameObject _audioSource = GameObject.Find("ClickAudioSource");
-        if (_audioSource == null )
+        GameObject clickAudioObject = GameObject.Find("ClickAudioSource");
+        if (clickAudioObject == null )
         {
             
-            AudioClip _audioClip = Resources.Load<AudioClip>("Audio/click");
+            AudioClip clickClip = Resources.Load<AudioClip>("Audio/click");
             // When the clip is missing, no source object is created, so every click repeats the
             // lookup and the load.
-            if(_audioClip!=null)
+            if(clickClip!=null)
             {
-                AudioSource _audioSource_=   new GameObject("ClickAudioSource").AddComponent<AudioSource>();
-                _audioSource_.clip = _audioClip;
-                _audioSource_.playOnAwake = false;
-                _audioSource_.loop = false;
+                AudioSource clickAudioSource=   new GameObject("ClickAudioSource").AddComponent<AudioSource>();
+                clickAudioSource.clip = clickClip;
+                clickAudioSource.playOnAwake = false;
+                clickAudioSource.loop = false;
                 // A voice_Open of 0 means sound on. An unset key reads as 0, so clicks are audible
                 // by default.
                 if(PlayerPrefs.GetInt("voice_Open")==0)
                 {
-                    _audioSource_.Play();
+                    clickAudioSource.Play();
                 }
               
             }
@@ -59,7 +59,7 @@ public class EventTriggerListener : MonoBehaviour, IPointerClickHandler, IPointe
         {
             if (PlayerPrefs.GetInt("voice_Open") == 0)
             {
-                _audioSource.GetComponent<AudioSource>().Play();
+                clickAudioObject.GetComponent<AudioSource>().Play();
             }
         }
     }

@@ -40,12 +40,12 @@ public class ForgotPasswordPanel : MonoBehaviour
     public GameObject LoginAndRegisterPanel;
     public GameObject MainBtnPanel;
     //发送验证码的URL
-    string _url1 = "http://api.example:8080/AR/SK101R/existsmail";
-    string _url2 = "http://api.example:8080/AR/SK101R/sendmail";
-    string _url3 = "http://api.example:8080/AR/SK101R/changekey";
-    string _url4 = "http://api.example:8080/AR/SK101R/existsmobile";
-    string _url5 = "http://api.example:8080/AR/SK101R/sendmobile";
-    string _url6 = "http://api.example:8080/AR/SK101R/updatekey";
+    string existsMailURL = "http://api.example:8080/AR/SK101R/existsmail";
+    string sendMailURL = "http://api.example:8080/AR/SK101R/sendmail";
+    string changeKeyURL = "http://api.example:8080/AR/SK101R/changekey";
+    string existsMobileURL = "http://api.example:8080/AR/SK101R/existsmobile";
+    string sendMobileURL = "http://api.example:8080/AR/SK101R/sendmobile";
+    string updateKeyURL = "http://api.example:8080/AR/SK101R/updatekey";
     // Use this for initialization
     void Start()
     {
@@ -68,7 +68,7 @@ public class ForgotPasswordPanel : MonoBehaviour
     //返回按钮点击事件
     void Btn_BackClick(GameObject o)
     {
-        Util();
+        ClearInputs();
         ForgortPwdPanel.SetActive(false);
         LoginPanel.SetActive(true);
     }
@@ -100,7 +100,7 @@ public class ForgotPasswordPanel : MonoBehaviour
     }
 
     //开始倒计时并提示验证码已发送
-    public void Hide()
+    public void ShowCodeSent()
     {
         countdown = StartCoroutine(TheCountdown());
         if (email.text.Contains("@"))
@@ -116,7 +116,7 @@ public class ForgotPasswordPanel : MonoBehaviour
     {
         if (string.IsNullOrEmpty(scode.text))
         {
-            Util();
+            ClearInputs();
             LoginFail(ReadAssetData.Instances.GetDataByTextID("11"));
             print("验证码错误");
         }
@@ -126,7 +126,7 @@ public class ForgotPasswordPanel : MonoBehaviour
             form.AddField("scode", scode.text);
             form.AddField("mail", newMail.text);
             form.AddField("newkey", newPwd.text);
-            using (WWW wwws = new WWW(_url3, form))
+            using (WWW wwws = new WWW(changeKeyURL, form))
             {
                 yield return wwws;
 
@@ -141,13 +141,13 @@ public class ForgotPasswordPanel : MonoBehaviour
 
                     if (json["result"].ToString().Equals("ok"))
                     {
-                        Util();
+                        ClearInputs();
                         SetSuccess(ReadAssetData.Instances.GetDataByTextID("Add09"));
                         print("设置成功");
                     }
                     else
                     {
-                        Util();
+                        ClearInputs();
                         LoginFail(ReadAssetData.Instances.GetDataByTextID(json["msg"].ToString().Equals("codeerror") ? "11" : "12"));
                         print("设置失败");
                     }
@@ -162,7 +162,7 @@ public class ForgotPasswordPanel : MonoBehaviour
     {
         if (string.IsNullOrEmpty(scode.text))
         {
-            Util();
+            ClearInputs();
             LoginFail(ReadAssetData.Instances.GetDataByTextID("11"));
             print("验证码错误");
         }
@@ -172,7 +172,7 @@ public class ForgotPasswordPanel : MonoBehaviour
             form.AddField("scode", scode.text);
             form.AddField("mobile", newMail.text);
             form.AddField("newkey", newPwd.text);
-            using (WWW wwws = new WWW(_url6, form))
+            using (WWW wwws = new WWW(updateKeyURL, form))
             {
                 yield return wwws;
 
@@ -187,13 +187,13 @@ public class ForgotPasswordPanel : MonoBehaviour
 
                     if (json["result"].ToString().Equals("ok"))
                     {
-                        Util();
+                        ClearInputs();
                         SetSuccess(ReadAssetData.Instances.GetDataByTextID("Add09"));
                         print("设置成功");
                     }
                     else
                     {
-                        Util();
+                        ClearInputs();
                         LoginFail(ReadAssetData.Instances.GetDataByTextID(json["msg"].ToString().Equals("codeerror") ? "11" : "12"));
                         print("设置失败");
                     }
@@ -203,7 +203,7 @@ public class ForgotPasswordPanel : MonoBehaviour
         
 
     }
-    public void Util()
+    public void ClearInputs()
     {
         scode.text = string.Empty;
         newPwd.text = string.Empty;
@@ -229,7 +229,7 @@ public class ForgotPasswordPanel : MonoBehaviour
     {
         WWWForm form = new WWWForm();
         form.AddField("mail", email.text);
-        using (WWW www = new WWW(_url1, form))
+        using (WWW www = new WWW(existsMailURL, form))
         {
             yield return www;
 
@@ -254,7 +254,7 @@ public class ForgotPasswordPanel : MonoBehaviour
                         cult = "en";
                     }
                     form.AddField("language", cult);
-                    using (WWW www1 = new WWW(_url2, form))
+                    using (WWW www1 = new WWW(sendMailURL, form))
                     {
                         yield return www1;
 
@@ -268,13 +268,13 @@ public class ForgotPasswordPanel : MonoBehaviour
                             JsonData json2 = JsonMapper.ToObject(www1.text);
                             if (json2["result"].ToString().Equals("ok"))
                             {
-                                Util();
-                                Hide();
+                                ClearInputs();
+                                ShowCodeSent();
                                 
                             }
                             else
                             {
-                                Util();
+                                ClearInputs();
                                 LoginFail(ReadAssetData.Instances.GetDataByTextID("13"));
                             }
                         }
@@ -285,12 +285,12 @@ public class ForgotPasswordPanel : MonoBehaviour
                 {
                     if (json["data"].ToString().Equals("notexists"))
                     {
-                        Util();
+                        ClearInputs();
                         LoginFail(ReadAssetData.Instances.GetDataByTextID("7"));
                     }
                     if (json["data"].ToString().Equals("nullValue"))
                     {
-                        Util();
+                        ClearInputs();
                         LoginFail(ReadAssetData.Instances.GetDataByTextID("10"));
                     }
                 }
@@ -303,7 +303,7 @@ public class ForgotPasswordPanel : MonoBehaviour
     {
         WWWForm form = new WWWForm();
         form.AddField("mobile", email.text);
-        using (WWW www = new WWW(_url4, form))
+        using (WWW www = new WWW(existsMobileURL, form))
         {
             yield return www;
 
@@ -328,7 +328,7 @@ public class ForgotPasswordPanel : MonoBehaviour
                         cult = "en";
                     }
                     form.AddField("language", cult);
-                    using (WWW www1 = new WWW(_url5, form))
+                    using (WWW www1 = new WWW(sendMobileURL, form))
                     {
                         yield return www1;
 
@@ -342,12 +342,12 @@ public class ForgotPasswordPanel : MonoBehaviour
                             JsonData json2 = JsonMapper.ToObject(www1.text);
                             if (json2["result"].ToString().Equals("ok"))
                             {
-                                Util();
-                                Hide();
+                                ClearInputs();
+                                ShowCodeSent();
                             }
                             else
                             {
-                                Util();
+                                ClearInputs();
                                 LoginFail(ReadAssetData.Instances.GetDataByTextID("13"));
                             }
                         }
@@ -358,12 +358,12 @@ public class ForgotPasswordPanel : MonoBehaviour
                 {
                     if (json["data"].ToString().Equals("notexists"))
                     {
-                        Util();
+                        ClearInputs();
                         LoginFail(ReadAssetData.Instances.GetDataByTextID("7"));
                     }
                     if (json["data"].ToString().Equals("nullValue"))
                     {
-                        Util();
+                        ClearInputs();
                         LoginFail(ReadAssetData.Instances.GetDataByTextID("10"));
                     }
                 }

@@ -142,7 +142,7 @@ public class GiraffeGameManager : MonoBehaviour
         DOTween.Kill(hand, false);
         // Starts the swing from -800 to 800 and pauses it at once; it resumes only through
         // CoroutinePlayHand.
-        PingPongScale(-800, 800, 3f);//先让手左右移动
+        PingPongMove(-800, 800, 3f);//先让手左右移动
         DOTween.Pause(hand);
         if (isBegin)
         {
@@ -172,7 +172,7 @@ public class GiraffeGameManager : MonoBehaviour
             {
                 if (!isInstant)
                 {
-                    InstanObj();
+                    InstantiateObj();
                 }
             }
         }
@@ -193,7 +193,7 @@ public class GiraffeGameManager : MonoBehaviour
 
 
     //手左右移动
-    void PingPongScale(float From, float To, float m_time)
+    void PingPongMove(float From, float To, float m_time)
     {
         //越堆越高速度增加
         if (rightRg.Count > 20)
@@ -202,7 +202,7 @@ public class GiraffeGameManager : MonoBehaviour
             // value is read again on every bounce.
             m_time = 2.2f;
         }
-        hand.DOLocalMoveX(To, m_time).SetEase(Ease.Linear).OnComplete(() => { PingPongScale(To, From, m_time); });
+        hand.DOLocalMoveX(To, m_time).SetEase(Ease.Linear).OnComplete(() => { PingPongMove(To, From, m_time); });
     }
 
     void ClickAction(Ray ray)
@@ -252,11 +252,11 @@ public class GiraffeGameManager : MonoBehaviour
     IEnumerator LandInstantiate(float time)
     {
         yield return new WaitForSeconds(time);
-        InstanObj();
+        InstantiateObj();
 
     }
 
-    void InstanObj()
+    void InstantiateObj()
     {
         GameObject obj = null;
         // With a target of 50 or 100, the last block (49 or 99 already stacked) is the top piece.

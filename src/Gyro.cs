@@ -6,14 +6,14 @@ using UnityEngine;
 /// </summary>
 public class Gyro : MonoBehaviour
 {
-    bool gyinfo;
-    Gyroscope go;
+    bool supportsGyroscope;
+    Gyroscope gyro;
     void Start()
     {
-        gyinfo = SystemInfo.supportsGyroscope;
-        go = Input.gyro;
+        supportsGyroscope = SystemInfo.supportsGyroscope;
+        gyro = Input.gyro;
         Input.gyro.updateInterval = 0.1f;
-        go.enabled = true;
+        gyro.enabled = true;
     }
 
 
@@ -26,7 +26,6 @@ public class Gyro : MonoBehaviour
     void GyroUpdate()
     {
 
-        Vector3 m_SpeedAcceleration = go.userAcceleration;
         if (Input.acceleration.y < -0.1f)
         {
             transform.Translate(Vector3.forward * Input.acceleration.y);

@@ -76,8 +76,8 @@ public class Judgment : MonoBehaviour
         }
         else
         {
-            JsonData _string = JsonMapper.ToObject(www.text);
-            if (_string["msg"].ToString() == "off")
+            JsonData json = JsonMapper.ToObject(www.text);
+            if (json["msg"].ToString() == "off")
             {
                 isOnORoff = false;
                 Debug.Log("屏蔽注册登入");
@@ -87,7 +87,7 @@ public class Judgment : MonoBehaviour
                 isOnORoff = true;
                 Debug.Log("需要注册登入");
             }
-            Debug.Log(_string["msg"].ToString() + "=============");
+            Debug.Log(json["msg"].ToString() + "=============");
         }
     }
     // Update is called once per frame

@@ -37,8 +37,8 @@ public class LionGamManager : MonoBehaviour
         }
     }
     #region  重力感应介入
-    bool gyinfo;
-    Gyroscope go;
+    bool supportsGyroscope;
+    Gyroscope gyro;
     #endregion
 
 
@@ -58,10 +58,10 @@ public class LionGamManager : MonoBehaviour
 
         if (SystemInfo.supportsGyroscope)
         {
-            gyinfo = SystemInfo.supportsGyroscope;
-            go = Input.gyro;
+            supportsGyroscope = SystemInfo.supportsGyroscope;
+            gyro = Input.gyro;
             Input.gyro.updateInterval = 0.1f;
-            go.enabled = true;
+            gyro.enabled = true;
             m_LeftBtn.SetActive(false);
             m_RightBtn.SetActive(false);
         }
@@ -109,12 +109,12 @@ public class LionGamManager : MonoBehaviour
             {
                 // Range 0..4, so food must hold at least five prefabs.
                 int n = Random.Range(0, 5);
-                Transform go = (Transform)Instantiate(food[n]);
-                go.transform.parent = foodParent;
-                go.localScale = Vector3.one;
+                Transform item = Instantiate(food[n]);
+                item.parent = foodParent;
+                item.localScale = Vector3.one;
                 // The spawn span of -3 to 2.5 sits inside the lion's reach of -3.5 to 3.0.
-                go.localPosition = new Vector3(Random.Range(-3f, 2.5f), 0, 0);
-                go.name = food[n].name;
+                item.localPosition = new Vector3(Random.Range(-3f, 2.5f), 0, 0);
+                item.name = food[n].name;
             }
             yield return new WaitForSeconds(time);
         }
@@ -211,7 +211,6 @@ public class LionGamManager : MonoBehaviour
 
     void GyroUpdate()
     {
-        Vector3 m_SpeedAcceleration = go.userAcceleration;
         if (Input.acceleration.x < -0.1f)
         {
             // The x limits are checked before moving, so one step can go a little past them.

@@ -82,7 +82,7 @@ public class LoginPanel : MonoBehaviour
     ///登陆按钮点击事件
     void Btn_LoginClick(GameObject o)
     {
-        StartCoroutine(OnClick());
+        StartCoroutine(LoginRequest());
     }
     ///忘记密码按钮点击事件
     void Btn_ForgotPasswordClick(GameObject o)
@@ -94,22 +94,22 @@ public class LoginPanel : MonoBehaviour
     /// <summary>
     /// 登录网络命令
     /// </summary>
-    IEnumerator OnClick()
+    IEnumerator LoginRequest()
     {
         PlayerPrefs.SetString("loginEmail", _email.text);
-        WWWForm sum = new WWWForm();
+        WWWForm form = new WWWForm();
 
         if (_email.text.Contains("@"))
         {
-            sum.AddField("doType", "2");
+            form.AddField("doType", "2");
         }
         else
         {
-            sum.AddField("doType", "1");
+            form.AddField("doType", "1");
         }
-        sum.AddField("regNum", _email.text);
-        sum.AddField("regKey", _pwd.text);
-        using (WWW www = new WWW("http://api.example:8080/AR/SK101R/login", sum))
+        form.AddField("regNum", _email.text);
+        form.AddField("regKey", _pwd.text);
+        using (WWW www = new WWW("http://api.example:8080/AR/SK101R/login", form))
         {
             yield return www;
 

@@ -200,7 +200,7 @@ public class RegisteredPanel : MonoBehaviour {
                 LoginFail(ReadAssetData.Instances.GetDataByTextID("10"));
                 return;
             }
-            StartCoroutine(OnClick());
+            StartCoroutine(RegisterRequest());
             
         });
     }
@@ -209,14 +209,14 @@ public class RegisteredPanel : MonoBehaviour {
     {
         return Regex.IsMatch(str_email, @"^([\w-\.]+)@((\[[0-9]{1,3}\.[0-9]{1,3}\.[0-9]{1,3}\.)|(([\w-]+\.)+))([a-zA-Z]{2,4}|[0-9]{1,3})(\]?)$");
     }
-    IEnumerator OnClick()
+    IEnumerator RegisterRequest()
     {
 
         // 创建一个form对象，用于发送数据 ，将所需字段赋值到对象之中
         WWWForm form = new WWWForm();
         form.AddField("doType", dotype);
         form.AddField("regNum", _email.text);
-        WWW www = new WWW(URLManager._url1, form);
+        WWW www = new WWW(URLManager.checkMailURL, form);
         yield return www;
 
         if (www.error != null)
@@ -233,7 +233,7 @@ public class RegisteredPanel : MonoBehaviour {
                 Debug.LogError(_controy.captionText.text);
                 form.AddField("country", _controy.captionText.text);
                 form.AddField("regKey", _pwd.text);
-                WWW www1 = new WWW(URLManager._url2, form);
+                WWW www1 = new WWW(URLManager.registerURL, form);
                 yield return www1;
 
                 print(www1.text);
@@ -250,7 +250,7 @@ public class RegisteredPanel : MonoBehaviour {
                         _email.text = string.Empty;
                         _pwd.text = string.Empty;
                         _controy.SetValueWithoutNotify(0);
-                        StartCoroutine(ShowPP());
+                        StartCoroutine(DelayShowLogin());
                     }
                     else
                     {
@@ -272,7 +272,7 @@ public class RegisteredPanel : MonoBehaviour {
             }
         }
     }
-    IEnumerator ShowPP()
+    IEnumerator DelayShowLogin()
     {
         yield return new WaitForSeconds(0);
         ShowLogin();

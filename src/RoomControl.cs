@@ -37,7 +37,7 @@ public class RoomControl : MonoBehaviour
     }
 
 
-    private void OnCollisionEnter(Collision game)
+    private void OnCollisionEnter(Collision collision)
     {
         GiraffeGameManager.Instance.CollisionAudioSource.Play();
         float _X = Mathf.Abs(transform.localPosition.x);

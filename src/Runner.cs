@@ -14,20 +14,20 @@ public class Runner : MonoBehaviour
     {
 
     }
-    private void OnTriggerEnter(Collider game)
+    private void OnTriggerEnter(Collider other)
     {
-      if(game.tag=="wall")//着陆
+      if(other.tag=="wall")//着陆
         {
-            OstrichRunningSceneManager._Instance.LandInstantiate(game.transform.parent);
+            OstrichRunningSceneManager._Instance.LandInstantiate(other.transform.parent);
         } 
 
-        if(game.tag=="alphabet") //进入一条线，产生新字母
+        if(other.tag=="alphabet") //进入一条线，产生新字母
         {
-            OstrichRunningSceneManager._Instance.MeetAlphabet(game.gameObject);
+            OstrichRunningSceneManager._Instance.MeetAlphabet(other.gameObject);
         }
-        if (game.tag == "obstacles")
+        if (other.tag == "obstacles")
         {
-            OstrichRunningSceneManager._Instance.MeetObstacles(game.gameObject);
+            OstrichRunningSceneManager._Instance.MeetObstacles(other.gameObject);
         }
 
     }

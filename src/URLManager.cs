@@ -8,20 +8,20 @@ public class  URLManager{
     public const string loginInURL = "http://registration.example:8080/AR/SK101R/login";
 
     //邮箱验证
-    public const string _url1 = "http://registration.example:8080/AR/SK101R/checkmail";
+    public const string checkMailURL = "http://registration.example:8080/AR/SK101R/checkmail";
     //邮箱注册
-    public const string _url2 = "http://registration.example:8080/AR/SK101R/register";
+    public const string registerURL = "http://registration.example:8080/AR/SK101R/register";
 
     /// <summary>
     /// 手机验证
     /// </summary>
-    public const string phone_url1 = "http://registration.example:8080/SK101R/card/checkmail";
+    public const string phoneCheckURL = "http://registration.example:8080/SK101R/card/checkmail";
     /// <summary>
     /// 获取手机验证码
     /// </summary>
-    public const string phone_url2 = "http://registration.example:8080/SK101R/card/getphonecode";
+    public const string phoneCodeURL = "http://registration.example:8080/SK101R/card/getphonecode";
     /// <summary>
     /// 手机注册
     /// </summary>
-    public const string phone_url3= "http://registration.example:8080/SK101R/card/register";
+    public const string phoneRegisterURL= "http://registration.example:8080/SK101R/card/register";
 }

@@ -45,8 +45,8 @@ public class InitData : MonoBehaviour
         }
         else
         {
-            JsonData _string = JsonMapper.ToObject(www.text);
-            if (_string["msg"].ToString() == "off")
+            JsonData json = JsonMapper.ToObject(www.text);
+            if (json["msg"].ToString() == "off")
             {
                
                 isOnORoff = false;
@@ -55,14 +55,14 @@ public class InitData : MonoBehaviour
                 Manager.SetActive(true);
             }
 
-            else if (_string["msg"].ToString() == "on")
+            else if (json["msg"].ToString() == "on")
             {
                
                 isOnORoff = true;
                 Manager.SetActive(true);
                 Debug.Log("需要注册登入");
             }
-            Debug.Log(_string["msg"].ToString() + "=============");
+            Debug.Log(json["msg"].ToString() + "=============");
         }
     }
     // Update is called once per frame

@@ -92,7 +92,7 @@ public class regist_ByPhonePanel : MonoBehaviour {
 
     void Btn_GetCodeClick(GameObject o)
     {
-        StartCoroutine(OnClick());
+        StartCoroutine(GetCodeRequest());
 
     }
 
@@ -120,7 +120,7 @@ public class regist_ByPhonePanel : MonoBehaviour {
 
         print(form2.ToString());
 
-        WWW www = new WWW(URLManager.phone_url3,form2);
+        WWW www = new WWW(URLManager.phoneRegisterURL,form2);
         yield return www;
 
         if (www.error != null)
@@ -137,7 +137,7 @@ public class regist_ByPhonePanel : MonoBehaviour {
             {
                 _pwd.text = string.Empty;
                 inputcode.text = string.Empty;
-                StartCoroutine(ShowPP());
+                StartCoroutine(DelayShowLogin());
             }
             else
             {
@@ -150,14 +150,14 @@ public class regist_ByPhonePanel : MonoBehaviour {
     {
         return Regex.IsMatch(str_email, @"^([\w-\.]+)@((\[[0-9]{1,3}\.[0-9]{1,3}\.[0-9]{1,3}\.)|(([\w-]+\.)+))([a-zA-Z]{2,4}|[0-9]{1,3})(\]?)$");
     }
-    IEnumerator OnClick()
+    IEnumerator GetCodeRequest()
     {
 
         // 创建一个form对象，用于发送数据 ，将所需字段赋值到对象之中
         WWWForm form = new WWWForm();
         form.AddField("doType", dotype);
         form.AddField("regNum", phoneNum.text);
-        WWW www = new WWW(URLManager.phone_url1, form);
+        WWW www = new WWW(URLManager.phoneCheckURL, form);
         yield return www;
 
         if (www.error != null)
@@ -173,7 +173,7 @@ public class regist_ByPhonePanel : MonoBehaviour {
             {
                 WWWForm form1 = new WWWForm();
                 form1.AddField("mobile", phoneNum.text);
-                WWW www1 = new WWW(URLManager.phone_url2, form1);
+                WWW www1 = new WWW(URLManager.phoneCodeURL, form1);
                 yield return www1;
 
                 print(www1.text);
@@ -211,7 +211,7 @@ public class regist_ByPhonePanel : MonoBehaviour {
 
         }
     }
-    IEnumerator ShowPP()
+    IEnumerator DelayShowLogin()
     {
         yield return new WaitForSeconds(0);
         ShowLogin();

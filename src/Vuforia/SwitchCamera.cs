@@ -4,8 +4,7 @@ namespace Vuforia
 {
 
     /// <summary>
-    /// Toggles between the front and back cameras. A flag value of true means the back camera is
-    /// active.
+    /// Toggles between the front and back cameras.
     /// </summary>
     public class SwitchCamera : MonoBehaviour
     {
@@ -14,15 +13,15 @@ namespace Vuforia
 
         public GameObject btn_Self;
 
-        private GameObject wuti_Camera;
+        private GameObject arCamera;
 
-        private bool flag = true;
+        private bool isBackCamera = true;
 
 
         // Use this for initialization
         void Start()
         {
-            wuti_Camera = GameObject.Find("ARCamera");
+            arCamera = GameObject.Find("ARCamera");
 
             EventTriggerListener.Get(btn_Self).onClick = Button_Switch;
         }
@@ -35,7 +34,7 @@ namespace Vuforia
 
         public void Button_Switch(GameObject go)//切换摄像系统
         {
-            if (flag == true)
+            if (isBackCamera == true)
             {
                 cameraIsFront = true;
 
@@ -48,10 +47,10 @@ namespace Vuforia
 
                 // With the front camera, ARCamera is rotated 180° about Z. With the back camera,
                 // it returns to 0.
-                wuti_Camera.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 180));
-                flag = false;
+                arCamera.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 180));
+                isBackCamera = false;
             }
-            else if (flag == false)
+            else if (isBackCamera == false)
             {
                 cameraIsFront = false;
 
@@ -60,8 +59,8 @@ namespace Vuforia
                 CameraDevice.Instance.Init(CameraDevice.CameraDirection.CAMERA_BACK);
                 CameraDevice.Instance.Start();
 
-                wuti_Camera.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
-                flag = true;
+                arCamera.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
+                isBackCamera = true;
 
             }
         }
