@@ -278,8 +278,6 @@ public class ARSceneManager : MonoBehaviour {
      
         mModelInstant.transform.localPosition = Vector3.zero;
 
-        mModelInstant.transform.localRotation = mModelInstant.transform.localRotation;
-
         // The model grows from scale 0 to 1 over 0.5 s with a bounce.
         mModelInstant.transform.localScale = Vector3.zero;
 

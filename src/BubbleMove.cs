@@ -24,7 +24,7 @@ public class BubbleMove : MonoBehaviour {
         transform.localEulerAngles = new Vector3(0, 0, Random.Range(-60, 60));
         // Falls at constant speed to a local y between -4.8 and -5.8 over 3 to 4 s, then destroys
         // itself if it was not eaten first.
-        transform.GetComponent<Transform>().DOLocalMoveY(Random.Range(-4.8f, -5.8f), Random.Range(3f, 4f)).SetEase(Ease.Linear).OnComplete(() =>
+        transform.DOLocalMoveY(Random.Range(-4.8f, -5.8f), Random.Range(3f, 4f)).SetEase(Ease.Linear).OnComplete(() =>
          {
              Destroy(gameObject);
          });

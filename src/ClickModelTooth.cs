@@ -48,7 +48,7 @@ public class ClickModelTooth : MonoBehaviour
                 hitModel = hit.transform;
                 // The effect is parented to the hit model at its origin, so it follows the model
                 // and is destroyed with it.
-                click = (ParticleSystem)Instantiate(effectCick);
+                click = Instantiate(effectCick);
                 click.transform.parent = hitModel;
                 click.transform.localPosition = Vector3.zero;
                 click.Play();

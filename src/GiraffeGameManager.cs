@@ -262,16 +262,16 @@ public class GiraffeGameManager : MonoBehaviour
         // With a target of 50 or 100, the last block (49 or 99 already stacked) is the top piece.
         if (m_Target == 50 && rightRg.Count == 49)
         {
-            obj = (GameObject)Instantiate(preTopRoom.gameObject);
+            obj = Instantiate(preTopRoom.gameObject);
         }
         else if (m_Target == 100 && rightRg.Count == 99)
         {
-            obj = (GameObject)Instantiate(preTopRoom.gameObject);
+            obj = Instantiate(preTopRoom.gameObject);
         }
         else
         {
             // Index range 0..3, so pre must hold at least four prefabs.
-            obj = (GameObject)Instantiate(pre[Random.Range(0, 4)].gameObject);
+            obj = Instantiate(pre[Random.Range(0, 4)].gameObject);
         }
 
         obj.transform.parent = roomParent;

@@ -8,7 +8,7 @@ public class ModelControl_Gesture : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        obj = transform.GetChild(0).gameObject.transform;
+        obj = transform.GetChild(0);
     }
 
     // Update is called once per frame

@@ -194,8 +194,8 @@ public class RegisteredPanel : MonoBehaviour {
                 PlayerPrefs.SetString("LanguageFlag", DataTypeManager.Country.France.ToString());
             }
             
-            print(IsEmail(_email.text.ToString()));
-            if (!IsEmail(_email.text.ToString()))
+            print(IsEmail(_email.text));
+            if (!IsEmail(_email.text))
             {
                 LoginFail(ReadAssetData.Instances.GetDataByTextID("10"));
                 return;

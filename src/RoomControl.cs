@@ -50,7 +50,7 @@ public class RoomControl : MonoBehaviour
         else
         {
             reduce_X = transform.localPosition.x -
-                       GiraffeGameManager.Instance.rightRg.Peek().GetComponent<Transform>().localPosition.x;
+                       GiraffeGameManager.Instance.rightRg.Peek().transform.localPosition.x;
         }
 
         // The block fails if it is more than 0.012 off the top block, on either side, or off centre.

@@ -92,7 +92,7 @@ public class TakePhotoAndShare : MonoBehaviour
         StartCoroutine(ScreenshotManager.Save("ARBlocks", "ARBlocks", true));
 
         // The texture is screen-sized, and RGB24 drops alpha.
-        Texture2D t = new Texture2D((int)Screen.width, (int)Screen.height, TextureFormat.RGB24, false);
+        Texture2D t = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
 
         t.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, false);
 
@@ -103,8 +103,6 @@ public class TakePhotoAndShare : MonoBehaviour
 
         // Encoding happens before Compress, so the saved JPG comes from the uncompressed pixels.
         byte[] bt = t.EncodeToJPG();
-
-        string timer = Time.time.ToString(); //防止 图片缓存
 
         File.WriteAllBytes(Application.persistentDataPath + "/" + fileName, bt);
 
