@@ -251,7 +251,7 @@ public class ARSceneManager : MonoBehaviour {
     /// gesture control added once. Any other folder fills the title and description and plays the
     /// pronunciation for the current language.
     /// </summary>
-    public void OBjInstantiate(string foldName,string modelName, Transform objParent)
+    public void ObjInstantiate(string foldName,string modelName, Transform objParent)
     {
         GameObject mModel = Resources.Load(foldName + "/" + modelName) as GameObject;
 

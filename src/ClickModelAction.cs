@@ -92,7 +92,7 @@ public class ClickModelAction : MonoBehaviour {
         if (Physics.Raycast(ray, out hitInfo))
         {
             hitModel = hitInfo.transform;
-            // This is the object's name, which OBjInstantiate sets to the prefab name.
+            // This is the object's name, which ObjInstantiate sets to the prefab name.
             hitModelName = hitModel.name;
             hitModel.GetComponent<Animator>().CrossFade("Act", 0.1f);
             ARSceneManager._Instances.ShowModelDetail();

@@ -31,7 +31,7 @@ public class OstrichRunningSceneManager : MonoBehaviour
     public Image image_Blood;
     public GameObject FailPanel;
     public float blood = 1;
-    private int i = 2;
+    private int nextFloor = 2;
     private bool gameOver = false;
     /// <summary>
     /// Lane X positions, indexed by whichRoad from 0 to 4. The runner starts in lane 2, which is
@@ -291,9 +291,9 @@ public class OstrichRunningSceneManager : MonoBehaviour
             }
         }
 
-        // Moves the recycled floor piece ahead, 4 units per step of i. Starting from i = 2, this
+        // Moves the recycled floor piece ahead to z = 4 * nextFloor. Starting from nextFloor = 2, this
         // gives z = 8, then 12, and so on.
-        floor.localPosition = new Vector3(0, 0, 4 * i);
+        floor.localPosition = new Vector3(0, 0, 4 * nextFloor);
         z = 1;
         for (int j = 0; j < 8; j++)
         {
@@ -305,7 +305,7 @@ public class OstrichRunningSceneManager : MonoBehaviour
         // always reachable.
         ziMuPre = randomA_Text.text;
         ZIMuInstantiate(ziMuPre, floor, 9);
-        i++;
+        nextFloor++;
     }
 
     public void MeetAlphabet(GameObject AlphabetObj)

@@ -67,7 +67,7 @@ namespace Vuforia
             // ARModelStatus is 1 while the model sits on the target and 2 after it moves to the
             // viewer.
             ARSceneManager._Instances.ARModelStatus = 1;
-            ARSceneManager._Instances.OBjInstantiate("ImageTarget", gameObject.name, transform);
+            ARSceneManager._Instances.ObjInstantiate("ImageTarget", gameObject.name, transform);
             ARSceneManager._Instances.gotoSceneName = gameObject.name;
             ARSceneManager._Instances.Btn_game.SetActive(true);
             Debug.Log("Trackable " + mTrackableBehaviour.TrackableName + " found");
@@ -87,7 +87,7 @@ namespace Vuforia
             if (transform.childCount > 0 && ARSceneManager._Instances != null)
             {
                 ARSceneManager._Instances.ARModelStatus = 2;
-                ARSceneManager._Instances.OBjInstantiate("Camera_ShowModel", gameObject.name, ARSceneManager._Instances.modelParent.transform);
+                ARSceneManager._Instances.ObjInstantiate("Camera_ShowModel", gameObject.name, ARSceneManager._Instances.modelParent.transform);
             }
             DestroyTargetModel(gameObject, 0.01f);
             Debug.Log("Trackable " + mTrackableBehaviour.TrackableName + " lost");
